@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using NLog;
-using nucs.JsonSettings.Modulation.Recovery;
 using System.Linq;
 using System.Linq.Expressions;
 
