@@ -45,7 +45,7 @@ namespace AddinExpress.MSO
             {
                 key.SetValue("LoadBehavior", 3, RegistryValueKind.DWord);
                 key.SetValue("FriendlyName", t.Name);
-                key.SetValue("CodeBase", new Uri(t.Assembly.Location).LocalPath);
+                key.SetValue("CodeBase", t.Assembly.Location);
                 key.SetValue("Class", t.FullName);
             }
         }
