@@ -212,18 +212,6 @@ namespace outlook2jira.RemoteClient
         public string Name { get; set; }
     }
 
-    public class License
-    {
-        [JsonProperty("version")]
-        public string Version { get; set; }
-
-        [JsonProperty("info")]
-        public string Info { get; set; }
-
-        [JsonProperty("valid")]
-        public bool Valid { get; set; }
-    }
-
     public class JEMHProfile
     {
         [JsonProperty("id")]
@@ -266,5 +254,24 @@ namespace outlook2jira.RemoteClient
     {
         [JsonProperty("hintText")]
         public string HintText { get; set; }
+    }
+}
+
+namespace outlook2jira
+{
+    /// <summary>
+    /// The add-in's licence as its licence endpoint answers it. Declared in the add-in's root
+    /// namespace, where ConfigProfiles finds it before System.ComponentModel.License.
+    /// </summary>
+    public class License
+    {
+        [JsonProperty("version")]
+        public string Version { get; set; }
+
+        [JsonProperty("info")]
+        public string Info { get; set; }
+
+        [JsonProperty("valid")]
+        public bool Valid { get; set; }
     }
 }
