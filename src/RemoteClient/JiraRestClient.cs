@@ -41,7 +41,7 @@ namespace outlook2jira.RemoteClient
 
         public JiraRestClient(string apiType, int index)
         {
-            _baseUrl = _userProperties.getJiraUrl(index) + _apiPaths[apiType];
+            _baseUrl = ApiUrl(_userProperties.getJiraUrl(index), _apiPaths[apiType]);
             _isCloud = _userProperties.isJiraCloud(index);
             _username = _userProperties.getJiraUsername(index);
             _secret = _isCloud ? _userProperties.getJiraApiToken(index) : _userProperties.getJiraPassword(index);
@@ -52,7 +52,7 @@ namespace outlook2jira.RemoteClient
         /// </summary>
         public JiraRestClient(bool loginTest, string jiraUrl)
         {
-            _baseUrl = jiraUrl + JIRA_API_PATH;
+            _baseUrl = ApiUrl(jiraUrl, JIRA_API_PATH);
         }
 
         #region JEMH and licence
@@ -71,6 +71,8 @@ namespace outlook2jira.RemoteClient
         {
             var request = new RestRequest("mail", Method.POST);
             request.AddQueryParameter("profileId", profileId);
+            // Jira's XSRF check refuses a plain-text POST without this header
+            request.AddHeader("X-Atlassian-Token", "no-check");
             request.AddParameter("text/plain; charset=utf-8", mimeMail, ParameterType.RequestBody);
             return Execute<JEMHResponse>(request);
         }
@@ -212,7 +214,7 @@ namespace outlook2jira.RemoteClient
         {
             var request = new RestRequest("user", Method.GET);
             request.AddQueryParameter(_isCloud ? "accountId" : "username", username);
-            return Execute<JiraUser>(request, jiraUrl + JIRA_API_PATH, username, password);
+            return Execute<JiraUser>(request, ApiUrl(jiraUrl, JIRA_API_PATH), username, password);
         }
 
         public JiraUser GetMyself()
@@ -237,7 +239,7 @@ namespace outlook2jira.RemoteClient
 
         public ServerInfo GetServerInfo(string username, string password, string jiraUrl)
         {
-            return Execute<ServerInfo>(new RestRequest("serverInfo", Method.GET), jiraUrl + JIRA_API_PATH, username, password);
+            return Execute<ServerInfo>(new RestRequest("serverInfo", Method.GET), ApiUrl(jiraUrl, JIRA_API_PATH), username, password);
         }
 
         public ServerInfo GetServerInfo()
@@ -256,6 +258,11 @@ namespace outlook2jira.RemoteClient
         #endregion
 
         #region Transport
+
+        private static string ApiUrl(string jiraUrl, string path)
+        {
+            return jiraUrl?.TrimEnd('/') + path;
+        }
 
         private T Execute<T>(IRestRequest request)
         {
