@@ -293,8 +293,16 @@ namespace outlook2jira.RemoteClient
             {
                 throw new O2JJiraRestException(GetErrorText(response));
             }
-            // absent or null values keep the defaults of the data objects (e.g. empty lists)
-            return JsonConvert.DeserializeObject<T>(response.Content, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+            try
+            {
+                // absent or null values keep the defaults of the data objects (e.g. empty lists)
+                return JsonConvert.DeserializeObject<T>(response.Content, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+            }
+            catch (JsonException ex)
+            {
+                // e.g. a login page of a proxy in front of Jira
+                throw new O2JJiraRestException(ex.Message);
+            }
         }
 
         /// <summary>
