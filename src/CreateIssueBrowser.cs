@@ -90,6 +90,9 @@ namespace outlook2jira
             webBrowser1.WebBrowserShortcutsEnabled = true;
             // Hides Script Errors
             webBrowser1.ScriptErrorsSuppressed = true;
+            // Pages that open a new window get it in a Popup
+            _newWindowBrowser = (SHDocVw.WebBrowser)webBrowser1.ActiveXInstance;
+            _newWindowBrowser.NewWindow2 += Web_V1_NewWindow2;
 
             // Set proxy only if a proxy is configured
             if (!_userProperties.Global.IsNoProxy)
