@@ -46,6 +46,7 @@ namespace outlook2jira {
 
         public ConfigProfiles() {
             InitializeComponent();
+            checkBoxProxyNoLocal.CheckedChanged += new EventHandler(radioButton_setDirty);
         }
 
         /// <summary>
