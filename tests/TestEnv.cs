@@ -81,11 +81,11 @@ namespace outlook2jira.Tests
         private readonly Process _process;
         public readonly string Url, Version;
 
-        public JiraStandIn(string version = "9.4.0", string deployment = "Server")
+        public JiraStandIn(string version = "9.4.0", string deployment = "Server", string data = null)
         {
             Version = version;
             string dll = Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "bin", "Debug", "net10.0", "JiraServer.dll");
-            _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --version {version} --deployment {deployment}")
+            _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --version {version} --deployment {deployment}" + (data == null ? "" : $" --data \"{data}\""))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
