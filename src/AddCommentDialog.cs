@@ -317,7 +317,8 @@ namespace outlook2jira
             }
             catch (Exception)
             {
-                MessageBox.Show(String.Format(_resMan.GetString("searchIssueByKeyFailed"), string.Join(",", issueKeys)), _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (showErrorMsg)
+                    MessageBox.Show(String.Format(_resMan.GetString("searchIssueByKeyFailed"), string.Join(",", issueKeys)), _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
