@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Resources;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using outlook2jira.RemoteClient;
+using outlook2jira.Settings;
+using Xunit;
+
+namespace outlook2jira.Tests
+{
+    /// <summary>Job 4: a mail added as comment to Jira issues through AddCommentDialog, on the Jira stand-in.</summary>
+    public class AddCommentTests : IClassFixture<AddCommentTests.Jira>
+    {
+        public sealed class Jira : IDisposable
+        {
+            public readonly JiraStandIn S = new JiraStandIn();
+            public void Dispose() => S.Dispose();
+        }
+
+        private static readonly Assembly Src = typeof(O2JSettings).Assembly;
+        private static readonly ResourceManager Strings = new ResourceManager("outlook2jira.WinFormStrings", Src);
+        private readonly JiraStandIn _jira;
+
+        public AddCommentTests(Jira jira) { _jira = jira.S; }
+
+        [Fact]
+        public void KeyFromSubjectFoundThenSearchWithFilterThenAddStopsAtLicence()
+        {
+            using (var d = new Dialogs())
+            {
+                Form f = Open(_jira, TestEnv.Mail("DEMO-1"));
+                try
+                {
+                    Assert.Equal("DEMO-1", C<TextBox>(f, "textBoxIssueKey").Text);
+                    Assert.Equal(new[] { "DEMO-1" }, Listed(f));
+                    Assert.True(C<Button>(f, "buttonAddComment").Visible);
+
+                    C<CheckBox>(f, "checkBoxDescription").Checked = true;
+                    Search(f, "printer");
+                    Assert.Equal(new[] { "DEMO-2", "DEMO-1" }, Listed(f));
+                    Select(C<ListBox>(f, "listBoxStatus"), "Open");
+                    Assert.Equal(new[] { "DEMO-1" }, Listed(f));
+
+                    C<Button>(f, "buttonAddComment").PerformClick();
+                    Pump(300);
+                    Assert.Equal("Error: " + string.Format(Strings.GetString("licenseInvalid"), "No licence is installed for this app."), d.All);
+                    Assert.Single(Issue(_jira, "DEMO-1")["comment"]["comments"]);
+                }
+                finally { f.Dispose(); }
+            }
+        }
+
+        /// <summary>What buttonAddComment_Click does after the licence check: the comment with markup and mail reference,
+        /// the checked attachments and the mail uploaded; only the last issue releases the attachment objects, which
+        /// Mono's Marshal.ReleaseComObject refuses (GAPS.md), so there the mail is not uploaded and the error is set.</summary>
+        [Theory]
+        [InlineData(1, false)]
+        [InlineData(2, false)]
+        [InlineData(1, true)]
+        public void BehindLicenceCheckEachSelectedIssueGetsCommentAndUploads(int issues, bool attachmentsOnly)
+        {
+            using (var jira = new JiraStandIn())
+            using (new Dialogs())
+            {
+                Form f = Open(jira, TestEnv.Mail("Toner"));
+                try
+                {
+                    C<CheckBox>(f, "checkBoxDescription").Checked = true;
+                    Search(f, "second");
+                    var list = C<ListBox>(f, "listBoxIssues");
+                    list.ClearSelected();
+                    for (int i = 0; i < issues; i++) list.SetSelected(i, true);
+                    C<CheckBox>(f, "checkBoxSelectAllAttachments").Checked = true;
+                    C<CheckBox>(f, "checkBoxAddMailAsAttachment").Checked = true;
+                    C<CheckBox>(f, "checkBoxAttachmentsOnly").Checked = attachmentsOnly;
+                    string sfx = (string)Field(f, "_attachmentSuffix");
+                    string mailFile = (string)Utils("getFileNameOfMailAttachment", TestEnv.Mail("Toner"), 0);
+                    string markup = (string)Utils("addMarkupForAttachments", C<CheckedListBox>(f, "checkedListBoxAttachments"),
+                        Field(f, "_attachmentDictionary"), C<RichTextBox>(f, "textBoxDescription").Text, sfx, 0);
+
+                    var keys = list.SelectedItems.Cast<JiraIssue>().Select(x => x.Key).ToList();
+                    foreach (string key in keys)
+                    {
+                        bool last = key == keys.Last();
+                        var args = new object[] { key, markup, last, null };
+                        var comment = (JiraComment)f.GetType().GetMethod("addComment", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, args);
+                        Assert.Equal(last ? Strings.GetString("addingAttachmentFailed") : "", args[3]);
+
+                        JObject issue = Issue(jira, key);
+                        var bodies = issue["comment"]["comments"].Select(c => (string)c["body"]).ToList();
+                        if (attachmentsOnly)
+                        {
+                            Assert.Null(comment);
+                            Assert.DoesNotContain(bodies, b => b.Contains("Toner order"));
+                        }
+                        else
+                        {
+                            Assert.Equal(comment.Body, bodies.Last());
+                            Assert.StartsWith("h3. Toner order for the second floor", comment.Body);
+                            Assert.Contains("!logo" + sfx + ".png|thumbnail!", comment.Body);
+                            Assert.Contains("Outlook attachments:" + Environment.NewLine + "[^invoice-2026-117" + sfx + ".pdf]" + Environment.NewLine + "[^" + mailFile + "]", comment.Body);
+                        }
+                        var files = issue["attachment"].Select(a => (string)a["filename"]).ToList();
+                        var expected = new List<string> { "logo" + sfx + ".png", "invoice-2026-117" + sfx + ".pdf" };
+                        if (!last) expected.Add(mailFile);
+                        Assert.Equal(expected.OrderBy(x => x), files.OrderBy(x => x));
+                    }
+                }
+                finally { f.Dispose(); }
+            }
+        }
+
+        [Theory]
+        [InlineData("SD", null, null, null, "the", "SUP-1,DEMO-2,DEMO-1")]
+        [InlineData("SD", "DEMO", null, null, "the", "DEMO-2,DEMO-1")]
+        [InlineData("SD", null, "Open", null, "the", "SUP-1,DEMO-1")]
+        [InlineData("SD", null, null, "Task", "the", "SUP-1,DEMO-2")]
+        [InlineData("SD", null, "Open", "Task", "the", "SUP-1")]
+        [InlineData("SD", "DEMO", "Open", "Bug", "the", "DEMO-1")]
+        [InlineData("C", null, null, null, "facilit", "DEMO-1")]
+        [InlineData("S", "SUP", null, null, "printer", "")]
+        public void JqlOfEachFilterCombinationIsAnsweredByJira(string fields, string project, string status, string type, string text, string expected)
+        {
+            using (var d = new Dialogs())
+            {
+                Form f = Open(_jira, TestEnv.Mail("VPN"));
+                try
+                {
+                    C<CheckBox>(f, "checkBoxSummary").Checked = fields.Contains("S");
+                    C<CheckBox>(f, "checkBoxDescription").Checked = fields.Contains("D");
+                    C<CheckBox>(f, "checkBoxComment").Checked = fields.Contains("C");
+                    C<TextBox>(f, "textBoxSearchPattern").Text = text;
+                    var projects = C<ComboBox>(f, "comboBoxSelectProject");
+                    Assert.Equal("0", projects.SelectedValue);
+                    if (project != null) projects.SelectedIndex = projects.Items.Cast<Project>().ToList().FindIndex(p => p.Key == project);
+                    if (status != null) Select(C<ListBox>(f, "listBoxStatus"), status);
+                    if (type != null) Select(C<ListBox>(f, "listBoxissueTypes"), type);
+                    Search(f, text);
+                    Assert.Equal(expected, string.Join(",", Listed(f)));
+                    Assert.Empty(d.Shown);
+                }
+                finally { f.Dispose(); }
+            }
+        }
+
+        [Theory]
+        [InlineData(false, "[a-z]+", "RE: [DEMO-1] see SUP-12, demo-7", "DEMO-1,SUP-12")]
+        [InlineData(true, "[a-z]+", "RE: [DEMO-1] see SUP-12, demo-7", "demo-7")]
+        [InlineData(true, "", "RE: [DEMO-1] see demo-7", "DEMO-1")]
+        public void IssueKeysFromSubjectByDefaultOrCustomPattern(bool useCustom, string pattern, string subject, string expected)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            TestEnv.Settings.setUseCustomIssueKeyPattern(useCustom, 0);
+            TestEnv.Settings.setCustomIssueKeyPattern(pattern, 0);
+            Assert.Equal(expected, string.Join(",", (List<string>)Utils("GetIssueKeyFromSubject", subject, null, 0)));
+        }
+
+        [Fact]
+        public void UnknownKeyShowsSearchFailedOnlyWhenTypedNotFromSubject()
+        {
+            string box = TestEnv.Mailbox();
+            File.WriteAllText(Path.Combine(box, "04-unknown.eml"), "From: Bob <bob@customer.example>\r\nTo: support@example.com\r\n" +
+                "Subject: RE: [NOPE-5] anything\r\nDate: Thu, 17 Dec 2026 10:00:00 +0100\r\n\r\nHello\r\n");
+            var mail = new Microsoft.Office.Interop.Outlook.StubApplication(box).Session
+                .GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox).Items
+                .Cast<Microsoft.Office.Interop.Outlook.MailItem>().First(m => m.Subject.Contains("NOPE-5"));
+            using (var d = new Dialogs())
+            {
+                Form f = Open(_jira, mail);
+                try
+                {
+                    Assert.Equal("NOPE-5", C<TextBox>(f, "textBoxIssueKey").Text);
+                    Assert.Empty(d.Shown);
+                    C<TextBox>(f, "textBoxIssueKey").Text = "DEMO-99";
+                    C<Button>(f, "buttonIssueKey").PerformClick();
+                    Pump(300);
+                    Assert.Equal("Error: " + string.Format(Strings.GetString("searchIssueByKeyFailed"), "DEMO-99"), d.All);
+                    Assert.Empty(Listed(f));
+                }
+                finally { f.Dispose(); }
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AutoSearchDebouncedOrOffAndEmptySearchClearsList(bool autoSearchDisabled)
+        {
+            using (var d = new Dialogs())
+            {
+                Form f = Open(_jira, TestEnv.Mail("VPN"), autoSearchDisabled);
+                try
+                {
+                    var pattern = C<TextBox>(f, "textBoxSearchPattern");
+                    pattern.Text = "print";
+                    Pump(200);
+                    pattern.Text = "printer";
+                    Pump(300);
+                    Assert.Empty(Listed(f));
+                    Pump(500);
+                    if (autoSearchDisabled)
+                    {
+                        Assert.Empty(Listed(f));
+                        Search(f, "printer");
+                    }
+                    Assert.Equal(new[] { "DEMO-1" }, Listed(f));
+
+                    if (autoSearchDisabled) Search(f, " ");
+                    else { pattern.Text = " "; Pump(800); }
+                    Assert.Empty(Listed(f));
+                    Assert.False(C<Button>(f, "buttonAddComment").Visible);
+                    Assert.Empty(d.Shown);
+                }
+                finally { f.Dispose(); }
+            }
+        }
+
+        private static Form Open(JiraStandIn jira, Microsoft.Office.Interop.Outlook.MailItem mail, bool autoSearchDisabled = true)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(jira);
+            TestEnv.Settings.setAutoSearchForIssuesForCommentsDisabled(autoSearchDisabled, 0);
+            var f = (Form)Activator.CreateInstance(Src.GetType("outlook2jira.AddCommentDialog"), mail, 0);
+            f.Show();
+            Pump(100);
+            return f;
+        }
+
+        private static T C<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
+
+        private static object Field(Form f, string name) => f.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+
+        private static object Utils(string method, params object[] args) =>
+            Src.GetType("outlook2jira.O2JUtils").GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+
+        /// <summary>The search as the Return key in the search box starts it.</summary>
+        private static void Search(Form f, string text)
+        {
+            C<TextBox>(f, "textBoxSearchPattern").Text = text;
+            f.GetType().GetMethod("textBoxSearchPattern_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, new KeyEventArgs(Keys.Return) });
+        }
+
+        private static void Select(ListBox list, string name) =>
+            list.SetSelected(list.Items.Cast<object>().ToList().FindIndex(x => list.GetItemText(x) == name), true);
+
+        private static string[] Listed(Form f) => C<ListBox>(f, "listBoxIssues").Items.Cast<JiraIssue>().Select(i => i.Key).ToArray();
+
+        private static void Pump(int ms)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        /// <summary>The issue's fields as the stand-in holds them.</summary>
+        private static JObject Issue(JiraStandIn jira, string key)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(JiraStandIn.User + ":" + JiraStandIn.Password));
+                return (JObject)JObject.Parse(web.DownloadString(jira.Url + "/rest/api/2/issue/" + key))["fields"];
+            }
+        }
+    }
+}
