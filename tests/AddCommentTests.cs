@@ -202,11 +202,11 @@ namespace outlook2jira.Tests
                 {
                     var pattern = C<TextBox>(f, "textBoxSearchPattern");
                     pattern.Text = "print";
-                    Pump(200);
-                    pattern.Text = "printer";
                     Pump(300);
+                    pattern.Text = "printer";
+                    Pump(350);
                     Assert.Empty(Listed(f));
-                    Pump(500);
+                    Pump(400);
                     if (autoSearchDisabled)
                     {
                         Assert.Empty(Listed(f));
