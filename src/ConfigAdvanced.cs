@@ -95,6 +95,7 @@ namespace outlook2jira
             _updateDatagridView = updateDatagridView;
             InitializeComponent();
             checkForProperConnectionSettings();
+            if (IsDisposed) return;
             loadSettings();
             loadIssueTypes();
             loadCustomFields();
