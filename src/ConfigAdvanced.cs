@@ -94,6 +94,7 @@ namespace outlook2jira
             _index = index;
             _updateDatagridView = updateDatagridView;
             InitializeComponent();
+            checkBoxPreselectAttachments.CheckedChanged += checkBoxPreselectAttachments_CheckedChanged;
             checkForProperConnectionSettings();
             if (IsDisposed) return;
             loadSettings();
@@ -317,6 +318,7 @@ namespace outlook2jira
 
         private void checkBoxPreselectAttachments_CheckedChanged(object sender, EventArgs e)
         {
+            panelPreselectAttachments.Enabled = checkBoxPreselectAttachments.Checked;
         }
 
         private void loadCustomFields()
