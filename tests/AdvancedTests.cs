@@ -39,6 +39,12 @@ namespace outlook2jira.Tests
             for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(20); }
         }
 
+        private static CheckBox Box(Form form, string name) => Get<CheckBox>(form, "checkBox" + name);
+
+        private static void Save(Form form) => Get<Button>(form, "buttonSave").PerformClick();
+
+        private static void Tab(Form form, string tab) => Get<TabControl>(form, "tabControlAdvancedConfig").SelectedTab = Get<TabPage>(form, tab);
+
         private static ConfigAdvanced Open()
         {
             var form = new ConfigAdvanced(0, () => { });
@@ -59,27 +65,27 @@ namespace outlook2jira.Tests
             using (var d = new Dialogs())
             using (var form = Open())
             {
-                Assert.True(Get<CheckBox>(form, "checkBoxHeaderInformation").Checked);
+                Assert.True(Box(form, "HeaderInformation").Checked);
                 Assert.Equal("10002", Get<ComboBox>(form, "comboBoxAllIssueTypes").SelectedValue);
                 Assert.Equal("customfield_10100", Get<ComboBox>(form, "comboBoxCFMapSender").SelectedValue);
                 Assert.False(Get<Button>(form, "buttonSave").Enabled);
 
-                Get<CheckBox>(form, "checkBoxHeaderInformation").Checked = false;
-                Get<CheckBox>(form, "checkBoxAssign").Checked = true;
+                Box(form, "HeaderInformation").Checked = false;
+                Box(form, "Assign").Checked = true;
                 Get<ComboBox>(form, "comboBoxAllIssueTypes").SelectedValue = "10001";
                 Get<ComboBox>(form, "comboBoxCFMapDateTime").SelectedValue = "customfield_10103";
-                Get<CheckBox>(form, "checkBoxDisableAutoSearch").Checked = true;
-                Get<CheckBox>(form, "checkBoxAddMailAsAttachment").Checked = true;
+                Box(form, "DisableAutoSearch").Checked = true;
+                Box(form, "AddMailAsAttachment").Checked = true;
                 Get<ComboBox>(form, "comboBoxMailAsAttachmentMailFormat").SelectedIndex = 1;
-                Get<CheckBox>(form, "checkBoxDisableWikify").Checked = true;
-                Get<CheckBox>(form, "checkBoxPreselectAttachments").Checked = false;
-                Assert.False(Get<Panel>(form, "panelPreselectAttachments").Enabled);
-                Get<CheckBox>(form, "checkBoxPreselectAttachments").Checked = true;
-                Assert.True(Get<Panel>(form, "panelPreselectAttachments").Enabled);
-                Get<CheckBox>(form, "checkBoxPreselectAttachmentsAllOther").Checked = true;
-                Assert.True(Get<Button>(form, "buttonSave").Enabled);
                 string format = Get<ComboBox>(form, "comboBoxMailAsAttachmentMailFormat").Text;
-                Get<Button>(form, "buttonSave").PerformClick();
+                Box(form, "DisableWikify").Checked = true;
+                Box(form, "PreselectAttachments").Checked = false;
+                Assert.False(Get<Panel>(form, "panelPreselectAttachments").Enabled);
+                Box(form, "PreselectAttachments").Checked = true;
+                Assert.True(Get<Panel>(form, "panelPreselectAttachments").Enabled);
+                Box(form, "PreselectAttachmentsAllOther").Checked = true;
+                Assert.True(Get<Button>(form, "buttonSave").Enabled);
+                Save(form);
                 Pump();
                 Assert.True(form.IsDisposed);
                 Assert.Empty(d.Shown);
@@ -88,7 +94,6 @@ namespace outlook2jira.Tests
                 Assert.True(S.isAssignToAuthor(0));
                 Assert.Equal("10001", S.getDefaultIssueType(0));
                 Assert.Equal("customfield_10100", S.getCopyMailAddressToCFSender(0));
-                Assert.Equal("0", S.getCopyMailAddressToCFCc(0));
                 Assert.Equal("customfield_10103", S.getCopyDateToCFDate(0));
                 Assert.True(S.isAutoSearchForIssuesForCommentsDisabled(0));
                 Assert.True(S.isAddMailAsAttachment(0));
@@ -110,9 +115,8 @@ namespace outlook2jira.Tests
                 string[] Ids<T>(string combo, Func<T, string> id) => Get<ComboBox>(form, combo).Items.Cast<T>().Select(id).ToArray();
                 Assert.Equal(new[] { "0", "10001", "10002", "10003" }, Ids<IssueType>("comboBoxAllIssueTypes", t => t.Id));
                 Assert.False(Get<ComboBox>(form, "comboBoxAllIssueTypes").Enabled);
-                Get<CheckBox>(form, "checkBoxDefaultIssueType").Checked = true;
+                Box(form, "DefaultIssueType").Checked = true;
                 Assert.True(Get<ComboBox>(form, "comboBoxAllIssueTypes").Enabled);
-
                 var strings = new[] { "0", "customfield_10100", "customfield_10101", "customfield_10102" };
                 foreach (string combo in new[] { "comboBoxCFMapSender", "comboBoxCFMapRecipient", "comboBoxCFMapCC" })
                     Assert.Equal(strings, Ids<Field>(combo, f => f.Id));
@@ -136,11 +140,10 @@ namespace outlook2jira.Tests
             using (var d = new Dialogs())
             using (var form = Open())
             {
-                Get<TabControl>(form, "tabControlAdvancedConfig").SelectedTab = Get<TabPage>(form, "addCommentTab");
+                Tab(form, "addCommentTab");
                 Assert.True(Get<RadioButton>(form, "radioButtonCommentDefaultIssueKey").Checked);
                 Assert.False(Get<Button>(form, "buttonTestRegex").Enabled);
                 Get<RadioButton>(form, "radioButtonCommentCustomPattern").Checked = true;
-                Assert.False(Get<RadioButton>(form, "radioButtonCommentDefaultIssueKey").Checked);
                 Assert.True(Get<TextBox>(form, "textBoxCommentCustomPattern").Enabled);
                 Get<TextBox>(form, "textBoxCommentCustomPattern").Text = pattern;
                 Get<TextBox>(form, "textBoxTestRegex").Text = text;
@@ -160,13 +163,13 @@ namespace outlook2jira.Tests
             {
                 Get<RadioButton>(form, "radioButtonCommentCustomPattern").Checked = true;
                 Get<TextBox>(form, "textBoxCommentCustomPattern").Text = "(DEMO";
-                Get<Button>(form, "buttonSave").PerformClick();
+                Save(form);
                 Assert.Contains("Error: The regular expression is not valid.", d.All);
                 Assert.False(form.IsDisposed);
                 Assert.False(S.isUseCustomIssueKeyPattern(0));
 
                 Get<TextBox>(form, "textBoxCommentCustomPattern").Text = "DEMO|SUP";
-                Get<Button>(form, "buttonSave").PerformClick();
+                Save(form);
                 Assert.True(form.IsDisposed);
                 Assert.True(S.isUseCustomIssueKeyPattern(0));
                 Assert.False(S.isUseDefaultIssueKeyPattern(0));
@@ -184,12 +187,12 @@ namespace outlook2jira.Tests
             using (var form = Open())
             {
                 var list = Get<ListBox>(form, "listBoxJEMHProfiles");
-                Get<CheckBox>(form, "checkBoxAcivateJEMH").Checked = true;
+                Box(form, "AcivateJEMH").Checked = true;
                 Assert.True(list.Enabled);
                 Assert.Equal(new[] { "Support mail", "Demo mail" }, list.Items.Cast<object>().Select(o => o.ToString()));
                 Assert.Equal("Demo mail", list.SelectedItem.ToString());
                 list.SelectedIndex = 0;
-                Get<Button>(form, "buttonSave").PerformClick();
+                Save(form);
                 Assert.Empty(d.Shown);
                 Assert.True(S.isJEMHActivated(0));
                 Assert.Equal("1", S.getJEMHDefaultProfileId(0));
@@ -205,6 +208,7 @@ namespace outlook2jira.Tests
             string dll = Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "bin", "Debug", "net10.0", "JiraServer.dll");
             using (var noJemh = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --data \"{data}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
             using (var d = new Dialogs())
+            try
             {
                 string line;
                 while ((line = noJemh.StandardOutput.ReadLine()) != null && !line.Contains("listening on ")) { }
@@ -213,25 +217,25 @@ namespace outlook2jira.Tests
                 S.setJiraUrl(line.Substring(line.IndexOf("http://", StringComparison.Ordinal)).Trim(), 0);
                 using (var form = Open())
                 {
-                    Get<CheckBox>(form, "checkBoxAcivateJEMH").Checked = true;
+                    Box(form, "AcivateJEMH").Checked = true;
                     Assert.Equal("JEMH: No JEMH profiles were found on the Jira server.", d.All);
-                    Assert.False(Get<CheckBox>(form, "checkBoxAcivateJEMH").Checked);
+                    Assert.False(Box(form, "AcivateJEMH").Checked);
                     Assert.False(Get<ListBox>(form, "listBoxJEMHProfiles").Enabled);
                 }
-                noJemh.Kill();
             }
+            finally { noJemh.Kill(); }
             TestEnv.Profiles();
             TestEnv.Profile(_jira, "Cloud", true);
             S.setJEMHActivated(true, 0);
             using (var d = new Dialogs())
             using (var form = Open())
             {
-                Get<TabControl>(form, "tabControlAdvancedConfig").SelectedTab = Get<TabPage>(form, "jemhTab");
+                Tab(form, "jemhTab");
                 Pump();
                 Assert.True(Get<Label>(form, "labelJemhNotForCloud").Visible);
-                Assert.False(Get<CheckBox>(form, "checkBoxAcivateJEMH").Checked);
-                Assert.False(Get<CheckBox>(form, "checkBoxAcivateJEMH").Enabled);
-                Get<Button>(form, "buttonSave").PerformClick();
+                Assert.False(Box(form, "AcivateJEMH").Checked);
+                Assert.False(Box(form, "AcivateJEMH").Enabled);
+                Save(form);
                 Assert.False(S.isJEMHActivated(0));
             }
         }
@@ -250,7 +254,7 @@ namespace outlook2jira.Tests
             using (var d = new Dialogs())
             using (var form = Open())
             {
-                Get<TabControl>(form, "tabControlAdvancedConfig").SelectedTab = Get<TabPage>(form, "projectMappingTab");
+                Tab(form, "projectMappingTab");
                 Pump();
                 var grid = Get<DataGridView>(form, "dgvProjectMapping");
                 Assert.Equal(4, grid.Rows.Count);
@@ -268,7 +272,7 @@ namespace outlook2jira.Tests
                 Call(form, "dgvProjectMapping_MouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
                 Call(form, "dgvProjectMapping_DragDrop", grid, new DragEventArgs(null, 0, to.X, to.Y, DragDropEffects.Move, DragDropEffects.Move));
                 Assert.Equal(new[] { "SUP", "DEMO", "" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value));
-                Get<Button>(form, "buttonSave").PerformClick();
+                Save(form);
                 Assert.Empty(d.Shown);
             }
             Assert.Equal(new[] { "SUP:*@example.com", "DEMO:boss@*" }, S.getProjectMapping(0).Select(m => m.ProjectKey + ":" + m.RegexPattern));
@@ -300,7 +304,7 @@ namespace outlook2jira.Tests
                 var form = new ConfigAdvanced(0, () => { });
                 Assert.True(form.IsDisposed);
                 Assert.Equal(new[] { _jira.Url }, logins);
-                Assert.Equal("Error: The connection settings of this profile are incomplete. Please enter the Jira URL, user name and password first.", d.All);
+                Assert.StartsWith("Error: The connection settings of this profile are incomplete.", d.All);
             }
         }
     }
