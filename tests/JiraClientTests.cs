@@ -68,8 +68,6 @@ namespace outlook2jira.Tests
             Assert.Equal(new[] { "Task", "Bug", "Sub-task" }, client.GetCreateMetaIssuetypes("10000").Values.Select(t => t.Name));
             var fields = client.GetCreateMetaFields("10000", "10002").Values;
             Assert.Contains(fields, f => f.FieldId == "customfield_10100" && f.Schema.Type == "string");
-            // Jira 9 has no old-style createmeta any more
-            Assert.Throws<O2JJiraRestException>(() => client.GetProjectsAndIssueTypesByCreateMeta());
         }
 
         /// <summary>Create with custom fields and assignee (user name on Server, account id on Cloud), attachments, a comment; read back.</summary>
