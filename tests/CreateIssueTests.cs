@@ -1,0 +1,214 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using outlook2jira.RemoteClient;
+using outlook2jira.Settings;
+using Xunit;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+namespace outlook2jira.Tests
+{
+    /// <summary>Job 3: a Jira issue created from a mail through CreateIssueDialog.</summary>
+    public class CreateIssueTests : IClassFixture<CreateIssueTests.Jira94>
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        private readonly JiraStandIn _jira;
+
+        public sealed class Jira94 : IDisposable
+        {
+            public readonly JiraStandIn Jira = new JiraStandIn();
+            public void Dispose() => Jira.Dispose();
+        }
+
+        public CreateIssueTests(Jira94 fixture) { _jira = fixture.Jira; }
+
+        private static object Call(object target, string name, params object[] args) =>
+            (target as Type ?? target.GetType()).GetMethod(name, Any).Invoke(target is Type ? null : target, args);
+
+        private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, Any).GetValue(target);
+
+        private static T Control<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        private static Form OpenDialog(Outlook.MailItem mail, int index = 0)
+        {
+            Type type = typeof(O2JUtils).Assembly.GetType("outlook2jira.CreateIssueDialog");
+            var form = (Form)Activator.CreateInstance(type, Any, null, new object[] { mail, index }, null);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static JObject Get(JiraStandIn jira, string path)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(JiraStandIn.User + ":" + JiraStandIn.Password));
+                return JObject.Load(new Newtonsoft.Json.JsonTextReader(new System.IO.StringReader(web.DownloadString(jira.Url + "/rest/api/2/" + path)))
+                    { DateParseHandling = Newtonsoft.Json.DateParseHandling.None });
+            }
+        }
+
+        private static int IssueCount(JiraStandIn jira) => (int)Get(jira, "search?jql=" + Uri.EscapeDataString("project = DEMO")).Value<int>("total");
+
+        private static void MapCustomFields(int i)
+        {
+            TestEnv.Settings.setCopyMailAddressToCFSender("customfield_10100", i);
+            TestEnv.Settings.setCopyMailAddressToCFRecipient("customfield_10101", i);
+            TestEnv.Settings.setCopyMailAddressToCFCc("customfield_10102", i);
+            TestEnv.Settings.setCopyDateToCFDate("customfield_10103", i);
+        }
+
+        [Fact]
+        public void IssueIsCreatedFromTheHtmlMail()
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            MapCustomFields(0);
+            TestEnv.Settings.setAssignToAuthor(true, 0);
+            TestEnv.Settings.setUseThumbnailAttribute(false, 0);
+            TestEnv.Settings.setPreselectAttachments(true, 0);
+            TestEnv.Settings.setPreselectAttachmentsImages(true, 0);
+            TestEnv.Settings.setPreselectAttachmentsAllOther(true, 0);
+            TestEnv.Settings.setAddMailAsAttachment(true, 0);
+            TestEnv.Settings.setAddMailAsAttachmentMailFormat("HTML (.html)", 0);
+            TestEnv.Settings.setAddMailAsAttachmentFileName("<subject>", 0);
+            var mail = TestEnv.Mail("Toner order");
+
+            using (var dialogs = new Dialogs())
+            using (Form form = OpenDialog(mail))
+            {
+                var projects = Control<ComboBox>(form, "comboBoxSelectProject");
+                Assert.Equal(new[] { "DEMO", "SUP" }, ((IEnumerable)projects.DataSource).Cast<Project>().Select(p => p.Key));
+                projects.SelectedValue = "10000";
+                var types = Control<ComboBox>(form, "comboBoxSelectIssueType");
+                Assert.Equal(new[] { "Task", "Bug" }, ((IEnumerable)types.DataSource).Cast<IssueType>().Select(t => t.Name));
+                types.SelectedValue = "10002";
+                Assert.Equal("Toner order for the second floor", Control<TextBox>(form, "textBoxSubject").Text);
+                string suffix = Field<string>(form, "_attachmentSuffix");
+                Assert.Matches(@"^_\d{8}_\d{4}$", suffix);
+                string logo = "logo" + suffix + ".png", invoice = "invoice-2026-117" + suffix + ".pdf";
+                string description = Control<RichTextBox>(form, "textBoxDescription").Text;
+                Assert.Contains("\n !" + logo + "!\r\n", description);
+                Assert.Contains("*second floor*", description);
+                Assert.DoesNotContain("<", description);
+                var attachments = Control<CheckedListBox>(form, "checkedListBoxAttachments");
+                Assert.Equal(new[] { logo, invoice }, attachments.Items.Cast<string>());
+                Assert.Equal(2, attachments.CheckedItems.Count);
+
+                // header added by its checkbox (taking it away again relies on Windows' RichTextBox, whose Text has \n line ends; Mono's keeps \r\n)
+                var header = Control<CheckBox>(form, "checkBoxAddHeaderInformation");
+                header.Checked = true;
+                Assert.StartsWith("*Date:*", Control<RichTextBox>(form, "textBoxDescription").Text);
+                Assert.Contains("*CC:*       Carol Clark (carol@example.com); dave@example.com (dave@example.com)", Control<RichTextBox>(form, "textBoxDescription").Text);
+                Control<RichTextBox>(form, "textBoxDescription").Text = description;
+
+                // behind the licence check (which the stand-in's licence never passes): the steps of buttonCreateIssue_Click
+                var fields = (IssueFields)Call(form, "prepareIssueFields", "10000", "10002");
+                Assert.Contains("[^" + invoice + "]", fields.Description);
+                Assert.Contains("[^Toner order for the second floor.html]", fields.Description);
+                var issue = (JiraIssue)Call(Field<object>(form, "_remoteJiraClient"), "CreateIssue", "10000", "10002", fields);
+                Call(form, "AddAttachmentsAfterIssueCreation", issue.Key);
+                Call(typeof(O2JUtils), "AddMailAsAttachment", issue.Key, mail, 0);
+
+                var created = (JObject)Get(_jira, "issue/" + issue.Key)["fields"];
+                Assert.Equal("Toner order for the second floor", (string)created["summary"]);
+                Assert.Equal(fields.Description, (string)created["description"]);
+                Assert.Equal(JiraStandIn.User, (string)created["assignee"]["name"]);
+                Assert.Equal("support@example.com", (string)created["customfield_10101"]);
+                Assert.Equal("carol@example.com, dave@example.com", (string)created["customfield_10102"]);
+                // the mail's date in Jira's format: yyyy-MM-ddTHH:mm:ss.fff+hhmm, the same instant
+                string date = (string)created["customfield_10103"];
+                Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d\.000[+-]\d{4}$", date);
+                Assert.Equal(new DateTimeOffset(2026, 12, 14, 9, 12, 33, TimeSpan.FromHours(1)),
+                    DateTimeOffset.ParseExact(date.Insert(date.Length - 2, ":"), "yyyy-MM-dd'T'HH:mm:ss.fffzzz", CultureInfo.InvariantCulture));
+                Assert.Equal(new[] { logo, invoice, "Toner order for the second floor.html" },
+                    created["attachment"].Select(a => (string)a["filename"]));
+
+                var box = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "O2JMessageBox");
+                Assert.Contains(_jira.Url + "/browse/" + issue.Key, box.Controls.Cast<Control>().SelectMany(Flatten).Select(c => c.Text));
+                box.Close();
+            }
+        }
+
+        [Fact]
+        public void CreateClickEndsAtTheLicenceMessage()
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            int before = IssueCount(_jira);
+            using (var dialogs = new Dialogs())
+            using (Form form = OpenDialog(TestEnv.Mail("Toner order")))
+            {
+                Control<Button>(form, "buttonCreateIssue").PerformClick();
+                Application.DoEvents();
+                Assert.Contains("Error: The licence of the Outlook integration app is not valid: No licence is installed for this app.", dialogs.Shown);
+                Assert.True(form.Visible);
+            }
+            Assert.Equal(before, IssueCount(_jira));
+        }
+
+        [Theory]
+        [InlineData("8.3.0", "Server")]
+        [InlineData("1001.0.0", "Cloud")]
+        public void ProjectsAndFieldsComeFromCreateMetaBefore84AndOnCloud(string version, string deployment)
+        {
+            using (var jira = new JiraStandIn(version, deployment))
+            using (var dialogs = new Dialogs())
+            {
+                TestEnv.Profiles();
+                bool cloud = deployment == "Cloud";
+                TestEnv.Profile(jira, cloud: cloud);
+                TestEnv.Settings.setJiraVersion("9.4.0", 0);
+                TestEnv.Settings.setJiraDeploymentType(Constants.DEPLOYMENT_TYPE_SERVER, 0);
+                TestEnv.Settings.setLastProjectId("10001", 0);
+                TestEnv.Settings.setAssignToAuthor(true, 0);
+                MapCustomFields(0);
+                using (Form form = OpenDialog(TestEnv.Mail("VPN access")))
+                {
+                    Assert.Empty(dialogs.Shown);
+                    Assert.Equal(version, TestEnv.Settings.getJiraVersion(0));
+                    Assert.Equal(deployment, TestEnv.Settings.getJiraDeploymentType(0));
+                    Assert.Equal("10001", Control<ComboBox>(form, "comboBoxSelectProject").SelectedValue);
+                    var types = (IEnumerable)Control<ComboBox>(form, "comboBoxSelectIssueType").DataSource;
+                    Assert.Equal(new[] { "Task" }, types.Cast<IssueType>().Select(t => t.Name));
+
+                    var fields = (IssueFields)Call(form, "prepareIssueFields", "10001", "10001");
+                    Assert.Empty(dialogs.Shown);
+                    Assert.Equal(new[] { "customfield_10100", "customfield_10101", "customfield_10102", "customfield_10103" }, fields.CustomField.Select(f => f.Id));
+                    Assert.Equal(cloud ? "5f8a1c2b3d4e5f6a7b8c9d0e" : JiraStandIn.User, cloud ? fields.Assignee.AccountId : fields.Assignee.Name);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData("bob@customer.example", "10001")]
+        [InlineData("alice@example.com", "10000")]
+        [InlineData("alxce@example.com", "10000")]
+        [InlineData("allice@example.com", null)]
+        [InlineData("alice@exampleXcom", null)]
+        [InlineData("bob@customer.example.org", null)]
+        [InlineData("xavier@example.com", null)]
+        public void SenderMappingWithWildcardsPreselectsTheProject(string sender, string projectId)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            TestEnv.Settings.setProjectMapping(new[]
+            {
+                new RegExProjectMapping { RegexPattern = "*@customer.example", ProjectKey = "SUP" },
+                new RegExProjectMapping { RegexPattern = "al?ce@example.com", ProjectKey = "DEMO" },
+                new RegExProjectMapping { RegexPattern = "x*@example.com", ProjectKey = "NOPE" },
+            }, 0);
+            var projects = new List<Project> { new Project { Id = "10000", Key = "DEMO" }, new Project { Id = "10001", Key = "SUP" } };
+            Assert.Equal(projectId, O2JUtils.preselectProject(projects, sender, 0));
+        }
+
+        private static IEnumerable<Control> Flatten(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Flatten));
+    }
+}
