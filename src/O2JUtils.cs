@@ -599,7 +599,6 @@ namespace outlook2jira
                         else
                         {
                             description = description
-                                + "!" + getAttachmentNameWithSuffix(attachment.FileName, attachmentSuffix) + "!" + Environment.NewLine
                                 + "!" + getAttachmentNameWithSuffix(attachment.FileName, attachmentSuffix) + "!" + Environment.NewLine;
                         }
                     }
