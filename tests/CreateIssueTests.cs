@@ -209,6 +209,45 @@ namespace outlook2jira.Tests
             Assert.Equal(projectId, O2JUtils.preselectProject(projects, sender, 0));
         }
 
+        [Theory]
+        [InlineData(true, true, true, "a.pdf", CheckState.Checked)]
+        [InlineData(true, true, false, "a.PNG", CheckState.Checked)]
+        [InlineData(true, true, false, "a.pdf", CheckState.Unchecked)]
+        [InlineData(true, false, true, "a.jpg", CheckState.Unchecked)]
+        [InlineData(true, false, true, "a.pdf", CheckState.Checked)]
+        [InlineData(false, true, true, "a.gif", CheckState.Unchecked)]
+        public void AttachmentsArePreselectedByKind(bool preselect, bool images, bool others, string file, CheckState expected)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            TestEnv.Settings.setPreselectAttachments(preselect, 0);
+            TestEnv.Settings.setPreselectAttachmentsImages(images, 0);
+            TestEnv.Settings.setPreselectAttachmentsAllOther(others, 0);
+            Assert.Equal(expected, Call(typeof(O2JUtils), "preselectAttachment", file, 0));
+        }
+
+        [Theory]
+        [InlineData(true, "", true, "!logo_S.png|thumbnail!|[^invoice-2026-117_S.pdf]")]
+        [InlineData(false, "", true, "!logo_S.png!|[^invoice-2026-117_S.pdf]")]
+        [InlineData(true, "see !logo_S.png|thumbnail! here", true, "[^invoice-2026-117_S.pdf]")]
+        [InlineData(true, "", false, null)]
+        public void CheckedAttachmentsGetMarkup(bool thumbnail, string body, bool check, string expected)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            TestEnv.Settings.setUseThumbnailAttribute(thumbnail, 0);
+            var attachments = Call(typeof(O2JUtils), "getFilledAttachmentDictionary", TestEnv.Mail("Toner order").Attachments);
+            using (var list = new CheckedListBox())
+            {
+                list.Items.AddRange(new object[] { "logo_S.png", "invoice-2026-117_S.pdf" });
+                var box = list;
+                O2JUtils.checkAllItemOfCheckListBox(ref box, check);
+                string markup = (string)Call(typeof(O2JUtils), "addMarkupForAttachments", list, attachments, body, "_S", 0);
+                string nl = Environment.NewLine;
+                Assert.Equal(expected == null ? "" : nl + nl + "Outlook attachments:" + nl + expected.Replace("|[", nl + "[") + nl, markup);
+            }
+        }
+
         private static IEnumerable<Control> Flatten(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Flatten));
     }
 }
