@@ -157,27 +157,35 @@ namespace outlook2jira.Tests
         [Theory]
         [InlineData("8.3.0", "Server")]
         [InlineData("1001.0.0", "Cloud")]
-        public void ProjectsAndFieldsComeFromCreateMetaBefore84AndOnCloud(string version, string deployment)
+        public void SwitchedProfileLoadsFromCreateMetaBefore84AndOnCloud(string version, string deployment)
         {
             using (var jira = new JiraStandIn(version, deployment))
             using (var dialogs = new Dialogs())
             {
                 TestEnv.Profiles();
+                TestEnv.Profile(_jira, "Main");
                 bool cloud = deployment == "Cloud";
-                TestEnv.Profile(jira, cloud: cloud);
-                TestEnv.Settings.setJiraVersion("9.4.0", 0);
-                TestEnv.Settings.setJiraDeploymentType(Constants.DEPLOYMENT_TYPE_SERVER, 0);
-                TestEnv.Settings.setLastProjectId("10001", 0);
-                TestEnv.Settings.setAssignToAuthor(true, 0);
-                MapCustomFields(0);
+                TestEnv.Profile(jira, "Other", cloud);
+                TestEnv.Settings.setJiraVersion("9.4.0", 1);
+                TestEnv.Settings.setJiraDeploymentType(Constants.DEPLOYMENT_TYPE_SERVER, 1);
+                TestEnv.Settings.setLastProjectId("10001", 1);
+                TestEnv.Settings.setAssignToAuthor(true, 1);
+                TestEnv.Settings.setDoNotAddDescription(true, 0);
+                MapCustomFields(1);
                 using (Form form = OpenDialog(TestEnv.Mail("VPN access")))
                 {
+                    var profiles = Control<ComboBox>(form, "comboBoxSelectProfile");
+                    Assert.Empty(Control<RichTextBox>(form, "textBoxDescription").Text);
+                    profiles.SelectedIndex = 1;
+                    Call(form, "comboBoxSelectProfile_SelectionChangeCommitted", profiles, EventArgs.Empty);
+
                     Assert.Empty(dialogs.Shown);
-                    Assert.Equal(version, TestEnv.Settings.getJiraVersion(0));
-                    Assert.Equal(deployment, TestEnv.Settings.getJiraDeploymentType(0));
+                    Assert.Equal(version, TestEnv.Settings.getJiraVersion(1));
+                    Assert.Equal(deployment, TestEnv.Settings.getJiraDeploymentType(1));
                     Assert.Equal("10001", Control<ComboBox>(form, "comboBoxSelectProject").SelectedValue);
                     var types = (IEnumerable)Control<ComboBox>(form, "comboBoxSelectIssueType").DataSource;
                     Assert.Equal(new[] { "Task" }, types.Cast<IssueType>().Select(t => t.Name));
+                    Assert.Contains("*VPN access*", Control<RichTextBox>(form, "textBoxDescription").Text);
 
                     var fields = (IssueFields)Call(form, "prepareIssueFields", "10001", "10001");
                     Assert.Empty(dialogs.Shown);
@@ -185,6 +193,21 @@ namespace outlook2jira.Tests
                     Assert.Equal(cloud ? "5f8a1c2b3d4e5f6a7b8c9d0e" : JiraStandIn.User, cloud ? fields.Assignee.AccountId : fields.Assignee.Name);
                 }
             }
+        }
+
+        [Theory]
+        [InlineData(false, true, "!logo.png|thumbnail!", "*second floor*")]
+        [InlineData(true, false, "!logo.png!", "the printer on the second floor:")]
+        public void InlineImagesInTheDescriptionFollowTheWikifyAndThumbnailSwitches(bool wikifyDisabled, bool thumbnail, string image, string text)
+        {
+            TestEnv.Profiles();
+            TestEnv.Profile(_jira);
+            TestEnv.Settings.setWikifyDisabled(wikifyDisabled, 0);
+            TestEnv.Settings.setUseThumbnailAttribute(thumbnail, 0);
+            string description = O2JUtils.generateDescription(false, TestEnv.Mail("Toner order"), "", false, 0);
+            Assert.Contains(image, description);
+            Assert.Contains(text, description);
+            Assert.DoesNotContain("<", description);
         }
 
         [Theory]
