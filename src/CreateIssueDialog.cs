@@ -62,6 +62,7 @@ namespace outlook2jira
             _logging = _userProperties.isLogging();
 
             InitializeComponent();
+            textBoxDescription.MouseUp += textBoxDescription_MouseUp;
             PopulateServer();
 
             LoadAndPreselectProjects();
