@@ -109,6 +109,8 @@ namespace outlook2jira.Tests
                 Assert.StartsWith("*Date:*", text.Text);
                 Assert.Contains("*CC:*       Carol Clark (carol@example.com); dave@example.com (dave@example.com)", text.Text);
                 text.Text = description;
+                Call(text, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                Assert.Equal(new[] { "Cut", "Copy", "Paste" }, text.ContextMenu.MenuItems.Cast<MenuItem>().Select(m => m.Text));
 
                 // behind the licence check (which the stand-in's licence never passes): the steps of buttonCreateIssue_Click
                 var fields = (IssueFields)Call(form, "prepareIssueFields", "10000", "10002");
