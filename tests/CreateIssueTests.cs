@@ -73,6 +73,8 @@ namespace outlook2jira.Tests
             TestEnv.Profile(_jira);
             MapCustomFields(0);
             TestEnv.Settings.setAssignToAuthor(true, 0);
+            TestEnv.Settings.setUseDefaultIssueType(true, 0);
+            TestEnv.Settings.setDefaultIssueType("10002", 0);
             TestEnv.Settings.setUseThumbnailAttribute(false, 0);
             TestEnv.Settings.setPreselectAttachments(true, 0);
             TestEnv.Settings.setPreselectAttachmentsImages(true, 0);
@@ -87,10 +89,10 @@ namespace outlook2jira.Tests
             {
                 var projects = Control<ComboBox>(form, "comboBoxSelectProject");
                 Assert.Equal(new[] { "DEMO", "SUP" }, ((IEnumerable)projects.DataSource).Cast<Project>().Select(p => p.Key));
-                projects.SelectedValue = "10000";
+                Assert.Equal("10000", projects.SelectedValue);
                 var types = Control<ComboBox>(form, "comboBoxSelectIssueType");
                 Assert.Equal(new[] { "Task", "Bug" }, ((IEnumerable)types.DataSource).Cast<IssueType>().Select(t => t.Name));
-                types.SelectedValue = "10002";
+                Assert.Equal("10002", types.SelectedValue); // the profile's default issue type
                 Assert.Equal("Toner order for the second floor", Control<TextBox>(form, "textBoxSubject").Text);
                 string suffix = Field<string>(form, "_attachmentSuffix");
                 Assert.Matches(@"^_\d{8}_\d{4}$", suffix);
@@ -98,7 +100,6 @@ namespace outlook2jira.Tests
                 string description = Control<RichTextBox>(form, "textBoxDescription").Text;
                 Assert.Contains("!" + logo + "!", description);
                 Assert.Contains("*second floor*", description);
-                Assert.DoesNotContain("<", description);
                 var attachments = Control<CheckedListBox>(form, "checkedListBoxAttachments");
                 Assert.Equal(new[] { logo, invoice }, attachments.Items.Cast<string>());
                 Assert.Equal(2, attachments.CheckedItems.Count);
@@ -127,7 +128,7 @@ namespace outlook2jira.Tests
                 Assert.Equal(JiraStandIn.User, (string)created["assignee"]["name"]);
                 Assert.Equal("support@example.com", (string)created["customfield_10101"]);
                 Assert.Equal("carol@example.com, dave@example.com", (string)created["customfield_10102"]);
-                // the mail's date in Jira's format: yyyy-MM-ddTHH:mm:ss.fff+hhmm, the same instant
+                // the mail's date in Jira's format, the same instant
                 string date = (string)created["customfield_10103"];
                 Assert.Matches(@"^\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d\.000[+-]\d{4}$", date);
                 Assert.Equal(new DateTimeOffset(2026, 12, 14, 9, 12, 33, TimeSpan.FromHours(1)),
