@@ -21,6 +21,7 @@ namespace outlook2jira.Tests
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private readonly JiraStandIn _jira;
+        private static O2JSettings S => TestEnv.Settings;
 
         public sealed class Jira94 : IDisposable
         {
@@ -60,10 +61,10 @@ namespace outlook2jira.Tests
 
         private static void MapCustomFields(int i)
         {
-            TestEnv.Settings.setCopyMailAddressToCFSender("customfield_10100", i);
-            TestEnv.Settings.setCopyMailAddressToCFRecipient("customfield_10101", i);
-            TestEnv.Settings.setCopyMailAddressToCFCc("customfield_10102", i);
-            TestEnv.Settings.setCopyDateToCFDate("customfield_10103", i);
+            S.setCopyMailAddressToCFSender("customfield_10100", i);
+            S.setCopyMailAddressToCFRecipient("customfield_10101", i);
+            S.setCopyMailAddressToCFCc("customfield_10102", i);
+            S.setCopyDateToCFDate("customfield_10103", i);
         }
 
         [Fact]
@@ -72,16 +73,16 @@ namespace outlook2jira.Tests
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
             MapCustomFields(0);
-            TestEnv.Settings.setAssignToAuthor(true, 0);
-            TestEnv.Settings.setUseDefaultIssueType(true, 0);
-            TestEnv.Settings.setDefaultIssueType("10002", 0);
-            TestEnv.Settings.setUseThumbnailAttribute(false, 0);
-            TestEnv.Settings.setPreselectAttachments(true, 0);
-            TestEnv.Settings.setPreselectAttachmentsImages(true, 0);
-            TestEnv.Settings.setPreselectAttachmentsAllOther(true, 0);
-            TestEnv.Settings.setAddMailAsAttachment(true, 0);
-            TestEnv.Settings.setAddMailAsAttachmentMailFormat("HTML (.html)", 0);
-            TestEnv.Settings.setAddMailAsAttachmentFileName("<subject>", 0);
+            S.setAssignToAuthor(true, 0);
+            S.setUseDefaultIssueType(true, 0);
+            S.setDefaultIssueType("10002", 0);
+            S.setUseThumbnailAttribute(false, 0);
+            S.setPreselectAttachments(true, 0);
+            S.setPreselectAttachmentsImages(true, 0);
+            S.setPreselectAttachmentsAllOther(true, 0);
+            S.setAddMailAsAttachment(true, 0);
+            S.setAddMailAsAttachmentMailFormat("HTML (.html)", 0);
+            S.setAddMailAsAttachmentFileName("<subject>", 0);
             var mail = TestEnv.Mail("Toner order");
 
             using (var dialogs = new Dialogs())
@@ -171,11 +172,11 @@ namespace outlook2jira.Tests
                 bool cloud = deployment == "Cloud";
                 TestEnv.Profile(_jira, "Main");
                 TestEnv.Profile(jira, "Other", cloud);
-                TestEnv.Settings.setJiraVersion("9.4.0", 1);
-                TestEnv.Settings.setJiraDeploymentType(Constants.DEPLOYMENT_TYPE_SERVER, 1);
-                TestEnv.Settings.setLastProjectId("10001", 1);
-                TestEnv.Settings.setAssignToAuthor(true, 1);
-                TestEnv.Settings.setDoNotAddDescription(true, 0);
+                S.setJiraVersion("9.4.0", 1);
+                S.setJiraDeploymentType(Constants.DEPLOYMENT_TYPE_SERVER, 1);
+                S.setLastProjectId("10001", 1);
+                S.setAssignToAuthor(true, 1);
+                S.setDoNotAddDescription(true, 0);
                 MapCustomFields(1);
                 using (Form form = OpenDialog(TestEnv.Mail("VPN access")))
                 {
@@ -183,8 +184,8 @@ namespace outlook2jira.Tests
                     Assert.Empty(Control<RichTextBox>(form, "textBoxDescription").Text);
                     profiles.SelectedIndex = 1;
                     Call(form, "comboBoxSelectProfile_SelectionChangeCommitted", profiles, EventArgs.Empty);
-                    Assert.Equal(version, TestEnv.Settings.getJiraVersion(1));
-                    Assert.Equal(deployment, TestEnv.Settings.getJiraDeploymentType(1));
+                    Assert.Equal(version, S.getJiraVersion(1));
+                    Assert.Equal(deployment, S.getJiraDeploymentType(1));
                     Assert.Equal("10001", Control<ComboBox>(form, "comboBoxSelectProject").SelectedValue);
                     var types = (IEnumerable)Control<ComboBox>(form, "comboBoxSelectIssueType").DataSource;
                     Assert.Equal(new[] { "Task" }, types.Cast<IssueType>().Select(t => t.Name));
@@ -205,8 +206,8 @@ namespace outlook2jira.Tests
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            TestEnv.Settings.setWikifyDisabled(wikifyDisabled, 0);
-            TestEnv.Settings.setUseThumbnailAttribute(thumbnail, 0);
+            S.setWikifyDisabled(wikifyDisabled, 0);
+            S.setUseThumbnailAttribute(thumbnail, 0);
             string description = O2JUtils.generateDescription(false, TestEnv.Mail("Toner order"), "", false, 0);
             Assert.Contains(image, description);
             Assert.Contains(text, description);
@@ -225,7 +226,7 @@ namespace outlook2jira.Tests
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            TestEnv.Settings.setProjectMapping(new[]
+            S.setProjectMapping(new[]
             {
                 new RegExProjectMapping { RegexPattern = "*@customer.example", ProjectKey = "SUP" },
                 new RegExProjectMapping { RegexPattern = "al?ce@example.com", ProjectKey = "DEMO" },
@@ -246,9 +247,9 @@ namespace outlook2jira.Tests
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            TestEnv.Settings.setPreselectAttachments(preselect, 0);
-            TestEnv.Settings.setPreselectAttachmentsImages(images, 0);
-            TestEnv.Settings.setPreselectAttachmentsAllOther(others, 0);
+            S.setPreselectAttachments(preselect, 0);
+            S.setPreselectAttachmentsImages(images, 0);
+            S.setPreselectAttachmentsAllOther(others, 0);
             Assert.Equal(expected, Call(typeof(O2JUtils), "preselectAttachment", file, 0));
         }
 
@@ -261,7 +262,7 @@ namespace outlook2jira.Tests
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            TestEnv.Settings.setUseThumbnailAttribute(thumbnail, 0);
+            S.setUseThumbnailAttribute(thumbnail, 0);
             var attachments = Call(typeof(O2JUtils), "getFilledAttachmentDictionary", TestEnv.Mail("Toner order").Attachments);
             using (var list = new CheckedListBox())
             {
