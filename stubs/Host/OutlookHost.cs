@@ -71,6 +71,13 @@ namespace OutlookHost
                             continue;
                         try
                         {
+                            // As Add-in Express gives each add-in its own folder as base: its references resolve from there, whatever their version.
+                            string folder = Path.GetDirectoryName((string)key.GetValue("CodeBase"));
+                            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+                            {
+                                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+                            };
                             Type type = Assembly.LoadFrom((string)key.GetValue("CodeBase")).GetType((string)key.GetValue("Class"), true);
                             var module = (ADXAddinModule)Activator.CreateInstance(type);
                             module.HostApplication = app;
