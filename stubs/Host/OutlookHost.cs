@@ -16,6 +16,8 @@ using AddinExpress.MSO;
 using Microsoft.Win32;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("outlook2jira.Tests")]
+
 namespace OutlookHost
 {
     static class Program
@@ -38,7 +40,7 @@ namespace OutlookHost
         }
 
         /// <summary>As regasm: each public COM-visible creatable class gets the register function of its class hierarchy.</summary>
-        static int Register(string dll, bool register)
+        internal static int Register(string dll, bool register)
         {
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(dll));
             Type attribute = register ? typeof(ComRegisterFunctionAttribute) : typeof(ComUnregisterFunctionAttribute);
@@ -60,7 +62,7 @@ namespace OutlookHost
             ((ComVisibleAttribute)(Attribute.GetCustomAttribute(t, typeof(ComVisibleAttribute), false)
                 ?? Attribute.GetCustomAttribute(t.Assembly, typeof(ComVisibleAttribute))))?.Value ?? true;
 
-        static List<ADXAddinModule> LoadAddins(Outlook.Application app)
+        internal static List<ADXAddinModule> LoadAddins(Outlook.Application app)
         {
             var modules = new List<ADXAddinModule>();
             using (RegistryKey addins = Registry.CurrentUser.OpenSubKey(ADXAddinModule.AddinsKey))
