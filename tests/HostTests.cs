@@ -26,7 +26,7 @@ namespace outlook2jira.Tests
         public void HostRegistersLoadsAddinAndMessageWindowOpensCreateIssueDialog()
         {
             TestEnv.Profiles();
-            string dll = typeof(Outlook2Jira).Assembly.Location;
+            string dll = new Uri(typeof(Outlook2Jira).Assembly.CodeBase).LocalPath;
             var app = new StubApplication(TestEnv.Mailbox());
             MailItem mail = app.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Items.Cast<MailItem>().First(m => m.Subject.Contains("Toner"));
             using (var jira = new JiraStandIn())
