@@ -40,17 +40,17 @@ namespace outlook2jira.Tests
 
         /// <summary>The add-in's field names of the controls the host shows.</summary>
         private static string Names(Outlook2Jira addin, IEnumerable<ADXRibbonComponent> shown) =>
-            string.Join(",", shown.Select(c => typeof(Outlook2Jira).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => f.GetValue(addin) == c).Name));
+            string.Join(",", shown.Select(c => typeof(Outlook2Jira).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => f.GetValue(addin) == c).Name.Replace("adxRibbon", "")));
 
-        private static int RunHost(string args)
+        /// <summary>OutlookHost.exe as a process, e.g. /regserver dll.</summary>
+        private static void RunHost(string args)
         {
             string exe = Path.Combine(TestEnv.Repo, "stubs", "Host", "bin", "Debug", "net48", "OutlookHost.exe");
-            using (Process p = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {args}") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
+            using (Process p = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {args}") { UseShellExecute = false, RedirectStandardError = true }))
             {
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                string error = p.StandardError.ReadToEnd();
                 p.WaitForExit();
-                Assert.True(p.ExitCode == 0, output);
-                return p.ExitCode;
+                Assert.True(p.ExitCode == 0, error);
             }
         }
 
@@ -62,7 +62,7 @@ namespace outlook2jira.Tests
             var app = new StubApplication(TestEnv.Mailbox());
             try
             {
-                Assert.Equal(0, RunHost($"/regserver \"{dll}\""));
+                RunHost($"/regserver \"{dll}\"");
                 using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key, true))
                 {
                     Assert.Equal(3, k.GetValue("LoadBehavior"));
@@ -71,7 +71,7 @@ namespace outlook2jira.Tests
                     k.Flush();
                     Assert.Empty(Program.LoadAddins(app));
                 }
-                Assert.Equal(0, RunHost($"/unregserver \"{dll}\""));
+                RunHost($"/unregserver \"{dll}\"");
                 Assert.Null(Registry.CurrentUser.OpenSubKey(key));
                 Assert.Empty(Program.LoadAddins(app));
             }
@@ -86,37 +86,34 @@ namespace outlook2jira.Tests
         {
             TestEnv.Profiles();
             string mailbox = TestEnv.Mailbox(), item = Path.Combine(mailbox, "outlook2jira.settings");
-            // legacy yes/no property -> Server property, alternately on and off
-            string[,] flags = {
-                { "headerInformation", "IsHeaderInformation" }, { "displayConfirmation", "IsDisplayConfirmationOnCreate" },
-                { "displayConfirmationComment", "IsDisplayConfirmationOnComment" }, { "displayEmbeddedBrowser", "IsDisplayEmbeddedBrowser" },
-                { "assignToUser", "IsAssignToAuthor" }, { "useDefaultIssueType", "IsUseDefaultIssueType" },
-                { "useDefaultIssueKeyPattern", "IsUseDefaultIssueKeyPattern" }, { "useCustomIssueKeyPattern", "IsUseCustomIssueKeyPattern" },
-                { "thumbnailAttribute", "IsUseThumbnailAttribute" }, { "addTimestampToAttachmentFilename", "IsAddTimestampToAttachmentFilename" },
-                { "preselectAttachments", "IsPreselectAttachments" }, { "preselectAttachmentsImagesOnly", "IsPreselectAttachmentsImages" },
-                { "preselectAttachmentsAllOther", "IsPreselectAttachmentsAllOther" }, { "jemh", "IsJemhActivated" },
-                { "addMailAsAttachment", "IsAddMailAsAttachment" }, { "doNotAddDescription", "IsDoNotAddDescription" },
-                { "disableWikify", "IsWikifyDisabled" }, { "jiraCloud", "IsJiraCloud" } };
+            // legacy yes/no property and Server.Is..., alternately on and off
+            string[] flags = {
+                "headerInformation HeaderInformation", "displayConfirmation DisplayConfirmationOnCreate",
+                "displayConfirmationComment DisplayConfirmationOnComment", "displayEmbeddedBrowser DisplayEmbeddedBrowser",
+                "assignToUser AssignToAuthor", "useDefaultIssueType UseDefaultIssueType", "useDefaultIssueKeyPattern UseDefaultIssueKeyPattern",
+                "useCustomIssueKeyPattern UseCustomIssueKeyPattern", "thumbnailAttribute UseThumbnailAttribute",
+                "addTimestampToAttachmentFilename AddTimestampToAttachmentFilename", "preselectAttachments PreselectAttachments",
+                "preselectAttachmentsImagesOnly PreselectAttachmentsImages", "preselectAttachmentsAllOther PreselectAttachmentsAllOther",
+                "jemh JemhActivated", "addMailAsAttachment AddMailAsAttachment", "doNotAddDescription DoNotAddDescription",
+                "disableWikify WikifyDisabled", "jiraCloud JiraCloud" };
             var lines = new List<string> {
                 "jiraUrl|olText|http://jira.example.test:8080", "jiraUsername|olText|jdoe", "jiraPassword|olText|legacy-pass",
                 "defaultIssueType|olText|Task", "jemhDefaultProfileId|olText|7",
                 @"projectMapping|olText|^.*@example\.com$ | DEMO", " ^.*@other\\.test$|OPS", " a|b|c" };
-            for (int i = 0; i < flags.GetLength(0); i++)
-                lines.Add(flags[i, 0] + "|olYesNo|" + (i % 2 == 0));
+            for (int i = 0; i < flags.Length; i++)
+                lines.Add(flags[i].Split(' ')[0] + "|olYesNo|" + (i % 2 == 0));
             File.WriteAllLines(item, lines);
 
             Start(mailbox);
 
             Server s = Assert.Single(TestEnv.Settings.Servers);
-            Assert.Equal("http://jira.example.test:8080", s.Name);
-            Assert.Equal("http://jira.example.test:8080", s.Url);
+            Assert.Equal("http://jira.example.test:8080 http://jira.example.test:8080", s.Name + " " + s.Url);
             Assert.NotEqual("legacy-pass", s.Credentials.Password);
             Assert.Equal("legacy-pass", TestEnv.Settings.getJiraPassword(0));
             Assert.Equal("jdoe", TestEnv.Settings.getJiraUsername(0));
-            Assert.Equal("Task", s.DefaultIssueType);
-            Assert.Equal("7", s.JemhDefaultProfileId);
-            for (int i = 0; i < flags.GetLength(0); i++)
-                Assert.True(i % 2 == 0 == (bool)typeof(Server).GetProperty(flags[i, 1]).GetValue(s), flags[i, 0]);
+            Assert.Equal("Task 7", s.DefaultIssueType + " " + s.JemhDefaultProfileId);
+            for (int i = 0; i < flags.Length; i++)
+                Assert.True(i % 2 == 0 == (bool)typeof(Server).GetProperty("Is" + flags[i].Split(' ')[1]).GetValue(s), flags[i]);
             Assert.Equal(new[] { @"^.*@example\.com$=DEMO", @"^.*@other\.test$=OPS" }, s.RegExProjectMapping.Select(m => m.RegexPattern + "=" + m.ProjectKey));
             Assert.Contains("http://jira.example.test:8080", File.ReadAllText(TestEnv.SettingsFile));
             Assert.False(File.Exists(item));
@@ -140,10 +137,10 @@ namespace outlook2jira.Tests
         }
 
         [Theory]
-        [InlineData(1, 0, "adxRibbonMenuSeparator1,adxRibbonButtonContextCreateIssue,adxRibbonButtonContextAddComment")]
-        [InlineData(1, 1, "adxRibbonMenuSeparator1,adxRibbonButtonContextCreateIssue,adxRibbonButtonContextAddComment,adxRibbonButtonContextForwardToJEMH")]
-        [InlineData(2, 1, "adxRibbonMenuSeparator1,adxRibbonMenuDynamicCreateIssue,adxRibbonMenuDynamicAddComment,adxRibbonButtonContextForwardToJEMH")]
-        [InlineData(2, 2, "adxRibbonMenuSeparator1,adxRibbonMenuDynamicCreateIssue,adxRibbonMenuDynamicAddComment,adxRibbonMenuDynamicJemh")]
+        [InlineData(1, 0, "MenuSeparator1,ButtonContextCreateIssue,ButtonContextAddComment")]
+        [InlineData(1, 1, "MenuSeparator1,ButtonContextCreateIssue,ButtonContextAddComment,ButtonContextForwardToJEMH")]
+        [InlineData(2, 1, "MenuSeparator1,MenuDynamicCreateIssue,MenuDynamicAddComment,ButtonContextForwardToJEMH")]
+        [InlineData(2, 2, "MenuSeparator1,MenuDynamicCreateIssue,MenuDynamicAddComment,MenuDynamicJemh")]
         public void RibbonShowsSingleButtonsForOneProfileMenusForTwoAndJemhOnlyWhereOn(int profiles, int jemhOn, string contextMenu)
         {
             TestEnv.Profiles();
