@@ -16,6 +16,8 @@ using AddinExpress.MSO;
 using Microsoft.Win32;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("outlook2jira.Tests")]
+
 namespace OutlookHost
 {
     static class Program
@@ -38,7 +40,7 @@ namespace OutlookHost
         }
 
         /// <summary>As regasm: each public COM-visible creatable class gets the register function of its class hierarchy.</summary>
-        static int Register(string dll, bool register)
+        internal static int Register(string dll, bool register)
         {
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(dll));
             Type attribute = register ? typeof(ComRegisterFunctionAttribute) : typeof(ComUnregisterFunctionAttribute);
@@ -60,7 +62,7 @@ namespace OutlookHost
             ((ComVisibleAttribute)(Attribute.GetCustomAttribute(t, typeof(ComVisibleAttribute), false)
                 ?? Attribute.GetCustomAttribute(t.Assembly, typeof(ComVisibleAttribute))))?.Value ?? true;
 
-        static List<ADXAddinModule> LoadAddins(Outlook.Application app)
+        internal static List<ADXAddinModule> LoadAddins(Outlook.Application app)
         {
             var modules = new List<ADXAddinModule>();
             using (RegistryKey addins = Registry.CurrentUser.OpenSubKey(ADXAddinModule.AddinsKey))
@@ -71,6 +73,13 @@ namespace OutlookHost
                             continue;
                         try
                         {
+                            // As Add-in Express gives each add-in its own folder as base: its references resolve from there, whatever their version.
+                            string folder = Path.GetDirectoryName((string)key.GetValue("CodeBase"));
+                            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+                            {
+                                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+                            };
                             Type type = Assembly.LoadFrom((string)key.GetValue("CodeBase")).GetType((string)key.GetValue("Class"), true);
                             var module = (ADXAddinModule)Activator.CreateInstance(type);
                             module.HostApplication = app;
