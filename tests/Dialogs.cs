@@ -26,7 +26,8 @@ namespace outlook2jira.Tests
                     string text = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                     Shown.Add(f.Text + ": " + text);
                     var buttons = (Button[])f.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-                    (buttons.FirstOrDefault(b => b != null && b.DialogResult == Answer) ?? buttons.First(b => b != null)).PerformClick();
+                    // Mono's message box buttons carry other DialogResults than their captions: match the caption
+                    (buttons.FirstOrDefault(b => b != null && b.Text == Answer.ToString()) ?? buttons.First(b => b != null)).PerformClick();
                 }
             };
             _timer.Start();

@@ -32,6 +32,10 @@ namespace OutlookHost
                 Console.Error.WriteLine("usage: OutlookHost.exe /regserver <dll> | /unregserver <dll> | --mailbox <folder>");
                 return 2;
             }
+            // As Add-in Express does, the add-ins run in a domain of their own, based in the add-in's folder (where its NLog.config lies)
+            string folder = RegisteredAddins().Select(k => Path.GetDirectoryName((string)k.GetValue("CodeBase"))).FirstOrDefault();
+            if (AppDomain.CurrentDomain.IsDefaultAppDomain() && folder != null)
+                return AppDomain.CreateDomain("Add-ins", null, new AppDomainSetup { ApplicationBase = folder }).ExecuteAssembly(typeof(Program).Assembly.Location, args);
             var app = new Outlook.StubApplication(args[1]);
             List<ADXAddinModule> modules = LoadAddins(app);
             System.Windows.Forms.Application.ThreadException += (s, e) => Console.Error.WriteLine(e.Exception);
@@ -62,35 +66,39 @@ namespace OutlookHost
             ((ComVisibleAttribute)(Attribute.GetCustomAttribute(t, typeof(ComVisibleAttribute), false)
                 ?? Attribute.GetCustomAttribute(t.Assembly, typeof(ComVisibleAttribute))))?.Value ?? true;
 
-        internal static List<ADXAddinModule> LoadAddins(Outlook.Application app)
+        /// <summary>The keys of the add-ins registered to load at start (LoadBehavior 3).</summary>
+        static IEnumerable<RegistryKey> RegisteredAddins()
         {
-            var modules = new List<ADXAddinModule>();
             using (RegistryKey addins = Registry.CurrentUser.OpenSubKey(ADXAddinModule.AddinsKey))
                 foreach (string progId in addins?.GetSubKeyNames() ?? new string[0])
                     using (RegistryKey key = addins.OpenSubKey(progId))
+                        if (key.GetValue("LoadBehavior") is int behavior && behavior == 3)
+                            yield return key;
+        }
+
+        internal static List<ADXAddinModule> LoadAddins(Outlook.Application app)
+        {
+            var modules = new List<ADXAddinModule>();
+            foreach (RegistryKey key in RegisteredAddins())
+                try
+                {
+                    // As Add-in Express gives each add-in its own folder as base: its references resolve from there, whatever their version.
+                    string folder = Path.GetDirectoryName((string)key.GetValue("CodeBase"));
+                    AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                     {
-                        if (!(key.GetValue("LoadBehavior") is int behavior) || behavior != 3)
-                            continue;
-                        try
-                        {
-                            // As Add-in Express gives each add-in its own folder as base: its references resolve from there, whatever their version.
-                            string folder = Path.GetDirectoryName((string)key.GetValue("CodeBase"));
-                            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-                            {
-                                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
-                                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
-                            };
-                            Type type = Assembly.LoadFrom((string)key.GetValue("CodeBase")).GetType((string)key.GetValue("Class"), true);
-                            var module = (ADXAddinModule)Activator.CreateInstance(type);
-                            module.HostApplication = app;
-                            module.RaiseAddinInitialize();
-                            modules.Add(module);
-                        }
-                        catch (Exception e)
-                        {
-                            Console.Error.WriteLine("Could not load the add-in " + progId + ": " + (e.InnerException ?? e));
-                        }
-                    }
+                        string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                        return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+                    };
+                    Type type = Assembly.LoadFrom((string)key.GetValue("CodeBase")).GetType((string)key.GetValue("Class"), true);
+                    var module = (ADXAddinModule)Activator.CreateInstance(type);
+                    module.HostApplication = app;
+                    module.RaiseAddinInitialize();
+                    modules.Add(module);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("Could not load the add-in " + Path.GetFileName(key.Name) + ": " + (e.InnerException ?? e));
+                }
             return modules;
         }
 
