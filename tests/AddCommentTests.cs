@@ -17,19 +17,14 @@ using Xunit;
 namespace outlook2jira.Tests
 {
     /// <summary>Job 4: a mail added as comment to Jira issues through AddCommentDialog, on the Jira stand-in.</summary>
-    public class AddCommentTests : IClassFixture<AddCommentTests.Jira>
+    public class AddCommentTests : IClassFixture<Jira94>
     {
-        public sealed class Jira : IDisposable
-        {
-            public readonly JiraStandIn S = new JiraStandIn();
-            public void Dispose() => S.Dispose();
-        }
 
         private static readonly Assembly Src = typeof(O2JSettings).Assembly;
         private static readonly ResourceManager Strings = new ResourceManager("outlook2jira.WinFormStrings", Src);
         private readonly JiraStandIn _jira;
 
-        public AddCommentTests(Jira jira) { _jira = jira.S; }
+        public AddCommentTests(Jira94 fixture) { _jira = fixture.Jira; }
 
         [Fact]
         public void KeyFromSubjectFoundThenSearchWithFilterThenAddStopsAtLicence()

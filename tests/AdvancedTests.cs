@@ -14,17 +14,11 @@ using Xunit;
 namespace outlook2jira.Tests
 {
     /// <summary>Job 7: the advanced settings of a profile in ConfigAdvanced, against the Jira stand-in.</summary>
-    public sealed class AdvancedJira : IDisposable
-    {
-        public readonly JiraStandIn Jira = new JiraStandIn();
-        public void Dispose() => Jira.Dispose();
-    }
-
-    public class AdvancedTests : IClassFixture<AdvancedJira>
+    public class AdvancedTests : IClassFixture<Jira94>
     {
         private readonly JiraStandIn _jira;
 
-        public AdvancedTests(AdvancedJira fixture) { _jira = fixture.Jira; }
+        public AdvancedTests(Jira94 fixture) { _jira = fixture.Jira; }
 
         private static O2JSettings S => TestEnv.Settings;
 

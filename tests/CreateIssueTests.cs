@@ -17,17 +17,11 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 namespace outlook2jira.Tests
 {
     /// <summary>Job 3: a Jira issue created from a mail through CreateIssueDialog, on the Jira stand-in.</summary>
-    public class CreateIssueTests : IClassFixture<CreateIssueTests.Jira94>
+    public class CreateIssueTests : IClassFixture<Jira94>
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private readonly JiraStandIn _jira;
         private static O2JSettings S => TestEnv.Settings;
-
-        public sealed class Jira94 : IDisposable
-        {
-            public readonly JiraStandIn Jira = new JiraStandIn();
-            public void Dispose() => Jira.Dispose();
-        }
 
         public CreateIssueTests(Jira94 fixture) { _jira = fixture.Jira; }
 

@@ -14,18 +14,11 @@ using Xunit;
 namespace outlook2jira.Tests
 {
     /// <summary>Job 6: server profiles in ConfigProfiles and ConfigLogin, on the Jira stand-in.</summary>
-    public class ProfilesTests : IClassFixture<ProfilesTests.Server94>, IDisposable
+    public class ProfilesTests : IClassFixture<Jira94>, IDisposable
     {
         private readonly JiraStandIn _jira;
 
-        /// <summary>The fixture: a Jira 9.4 server stand-in for the class.</summary>
-        public sealed class Server94 : IDisposable
-        {
-            public readonly JiraStandIn Jira = new JiraStandIn();
-            public void Dispose() => Jira.Dispose();
-        }
-
-        public ProfilesTests(Server94 fixture)
+        public ProfilesTests(Jira94 fixture)
         {
             _jira = fixture.Jira;
             Dispose();

@@ -15,18 +15,12 @@ using Application = System.Windows.Forms.Application;
 
 namespace outlook2jira.Tests
 {
-    public sealed class StartJira : IDisposable
-    {
-        public readonly JiraStandIn Jira = new JiraStandIn();
-        public void Dispose() => Jira.Dispose();
-    }
-
     /// <summary>Jobs 1, 2 and 8: register, start (legacy migration, ribbons per profile), About.</summary>
-    public class StartTests : IClassFixture<StartJira>
+    public class StartTests : IClassFixture<Jira94>
     {
         private readonly JiraStandIn _jira;
 
-        public StartTests(StartJira fixture) { _jira = fixture.Jira; }
+        public StartTests(Jira94 fixture) { _jira = fixture.Jira; }
 
         /// <summary>As the host starts an add-in: HostApplication over a mailbox, then AddinInitialize.</summary>
         private static Outlook2Jira Start(string mailbox)

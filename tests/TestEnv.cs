@@ -104,4 +104,12 @@ namespace outlook2jira.Tests
             _process.Dispose();
         }
     }
+
+    /// <summary>One Jira 9.4 stand-in per test class (xunit needs a fixture without constructor arguments).</summary>
+    public sealed class Jira94 : IDisposable
+    {
+        public readonly JiraStandIn Jira = new JiraStandIn();
+
+        public void Dispose() => Jira.Dispose();
+    }
 }
