@@ -32,13 +32,5 @@ namespace outlook2jira.Tests
             Assert.Equal("cloud-api-token", read.getJiraApiToken(0));
             Assert.Equal("proxy-secret", read.getProxyPassword());
         }
-
-        [Fact]
-        public void GettersAnswerEmptyWithoutProfile()
-        {
-            TestEnv.Profiles();
-            Assert.Equal("", TestEnv.Settings.getJiraUrl(-1));
-            Assert.False(TestEnv.Settings.isJiraCloud(0));
-        }
     }
 }

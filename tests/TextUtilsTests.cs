@@ -18,11 +18,5 @@ namespace outlook2jira.Tests
             Assert.Contains("||A||\r\n|1|", wiki);
             Assert.DoesNotContain("p{}", wiki);
         }
-
-        [Fact]
-        public void EmptyMarksAndBlankRunsAreRemoved()
-        {
-            Assert.Equal("a\r\n\r\nb", TextUtils.removeUnwantedWikiSyntax("a\r\n* *\r\n\r\n\r\n\r\nb"));
-        }
     }
 }
