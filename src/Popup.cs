@@ -15,11 +15,6 @@ namespace outlook2jira
             InitializeComponent();
         }
 
-        private void WebBrowser1_DocumentTitleChanged(object sender, System.EventArgs e)
-        {
-            this.Text = this.WebBrowser1.DocumentTitle;
-        }
-
         private void InitializeComponent()
         {
             this.WebBrowser1 = new O2JWebBrowser();
@@ -30,7 +25,6 @@ namespace outlook2jira
             this.WebBrowser1.Dock = DockStyle.Fill;
             this.WebBrowser1.Name = "WebBrowser1";
             this.WebBrowser1.ScriptErrorsSuppressed = true;
-            this.WebBrowser1.DocumentTitleChanged += new System.EventHandler(this.WebBrowser1_DocumentTitleChanged);
             // 
             // Popup
             // 
