@@ -76,10 +76,10 @@ namespace outlook2jira.Tests
                     C<CheckBox>(f, "checkBoxSelectAllAttachments").Checked = true;
                     C<CheckBox>(f, "checkBoxAddMailAsAttachment").Checked = true;
                     C<CheckBox>(f, "checkBoxAttachmentsOnly").Checked = attachmentsOnly;
-                    string sfx = (string)Field(f, "_attachmentSuffix");
+                    string sfx = (string)HostTests.Field(f, "_attachmentSuffix");
                     string mailFile = (string)Utils("getFileNameOfMailAttachment", TestEnv.Mail("Toner"), 0);
                     string markup = (string)Utils("addMarkupForAttachments", C<CheckedListBox>(f, "checkedListBoxAttachments"),
-                        Field(f, "_attachmentDictionary"), C<RichTextBox>(f, "textBoxDescription").Text, sfx, 0);
+                        HostTests.Field(f, "_attachmentDictionary"), C<RichTextBox>(f, "textBoxDescription").Text, sfx, 0);
 
                     var keys = list.SelectedItems.Cast<JiraIssue>().Select(x => x.Key).ToList();
                     foreach (string key in keys)
@@ -231,8 +231,6 @@ namespace outlook2jira.Tests
         }
 
         private static T C<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
-
-        private static object Field(Form f, string name) => f.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
 
         private static object Utils(string method, params object[] args) =>
             Src.GetType("outlook2jira.O2JUtils").GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
