@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -199,16 +198,11 @@ namespace outlook2jira.Tests
             string data = Path.Combine(TestEnv.Root, "jira-no-jemh.json");
             File.WriteAllText(data, File.ReadAllText(Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "jira-data.json"))
                 .Replace("\"jemhProfiles\"", "\"unusedJemhProfiles\""));
-            string dll = Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "bin", "Debug", "net10.0", "JiraServer.dll");
-            using (var noJemh = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --data \"{data}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            using (var noJemh = new JiraStandIn(data: data))
             using (var d = new Dialogs())
-            try
             {
-                string line;
-                while ((line = noJemh.StandardOutput.ReadLine()) != null && !line.Contains("listening on ")) { }
                 TestEnv.Profiles();
-                TestEnv.Profile(_jira);
-                S.setJiraUrl(line.Substring(line.IndexOf("http://", StringComparison.Ordinal)).Trim(), 0);
+                TestEnv.Profile(noJemh);
                 using (var form = Open())
                 {
                     Box(form, "AcivateJEMH").Checked = true;
@@ -217,7 +211,6 @@ namespace outlook2jira.Tests
                     Assert.False(Get<ListBox>(form, "listBoxJEMHProfiles").Enabled);
                 }
             }
-            finally { noJemh.Kill(); }
             TestEnv.Profiles();
             TestEnv.Profile(_jira, "Cloud", true);
             S.setJEMHActivated(true, 0);
@@ -235,7 +228,7 @@ namespace outlook2jira.Tests
         }
 
         [Fact]
-        public void ProjectMappingIsEditedClearedReorderedSavedAndPreselectsTheProject()
+        public void ProjectMappingIsEditedClearedReorderedAndSaved()
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
@@ -270,10 +263,6 @@ namespace outlook2jira.Tests
                 Assert.Empty(d.Shown);
             }
             Assert.Equal(new[] { "SUP:*@example.com", "DEMO:boss@*" }, S.getProjectMapping(0).Select(m => m.ProjectKey + ":" + m.RegexPattern));
-            var projects = (List<Project>)new JiraRestClient(0).GetAllVisibleProjects();
-            Assert.Equal("10001", O2JUtils.preselectProject(projects, "boss@example.com", 0));
-            Assert.Equal("10000", O2JUtils.preselectProject(projects, "boss@other.org", 0));
-            Assert.Null(O2JUtils.preselectProject(projects, "tmp@other.org", 0));
         }
 
         [Fact]

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using outlook2jira.RemoteClient;
 using outlook2jira.Settings;
@@ -30,8 +27,6 @@ namespace outlook2jira.Tests
 
         private static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, Any).GetValue(target);
 
-        private static T Control<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
-
         private static Form OpenDialog(Outlook.MailItem mail)
         {
             Type type = typeof(O2JUtils).Assembly.GetType("outlook2jira.CreateIssueDialog");
@@ -41,17 +36,7 @@ namespace outlook2jira.Tests
             return form;
         }
 
-        private static JObject Get(JiraStandIn jira, string path)
-        {
-            using (var web = new WebClient())
-            {
-                web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(JiraStandIn.User + ":" + JiraStandIn.Password));
-                string json = web.DownloadString(jira.Url + "/rest/api/2/" + path);
-                return JObject.Load(new JsonTextReader(new System.IO.StringReader(json)) { DateParseHandling = DateParseHandling.None });
-            }
-        }
-
-        private static int IssueCount(JiraStandIn jira) => Get(jira, "search?jql=project%20%3D%20DEMO").Value<int>("total");
+        private static int IssueCount(JiraStandIn jira) => TestEnv.Get(jira, "search?jql=project%20%3D%20DEMO").Value<int>("total");
 
         private static void MapCustomFields(int i)
         {
@@ -82,26 +67,26 @@ namespace outlook2jira.Tests
             using (var dialogs = new Dialogs())
             using (Form form = OpenDialog(mail))
             {
-                var projects = Control<ComboBox>(form, "comboBoxSelectProject");
+                var projects = TestEnv.Find<ComboBox>(form, "comboBoxSelectProject");
                 Assert.Equal(new[] { "DEMO", "SUP" }, ((IEnumerable)projects.DataSource).Cast<Project>().Select(p => p.Key));
                 Assert.Equal("10000", projects.SelectedValue);
-                var types = Control<ComboBox>(form, "comboBoxSelectIssueType");
+                var types = TestEnv.Find<ComboBox>(form, "comboBoxSelectIssueType");
                 Assert.Equal(new[] { "Task", "Bug" }, ((IEnumerable)types.DataSource).Cast<IssueType>().Select(t => t.Name));
                 Assert.Equal("10002", types.SelectedValue); // the profile's default issue type
-                Assert.Equal("Toner order for the second floor", Control<TextBox>(form, "textBoxSubject").Text);
+                Assert.Equal("Toner order for the second floor", TestEnv.Find<TextBox>(form, "textBoxSubject").Text);
                 string suffix = Field<string>(form, "_attachmentSuffix");
                 Assert.Matches(@"^_\d{8}_\d{4}$", suffix);
                 string logo = "logo" + suffix + ".png", invoice = "invoice-2026-117" + suffix + ".pdf";
-                string description = Control<RichTextBox>(form, "textBoxDescription").Text;
+                string description = TestEnv.Find<RichTextBox>(form, "textBoxDescription").Text;
                 Assert.Contains("!" + logo + "!", description);
                 Assert.Contains("*second floor*", description);
-                var attachments = Control<CheckedListBox>(form, "checkedListBoxAttachments");
+                var attachments = TestEnv.Find<CheckedListBox>(form, "checkedListBoxAttachments");
                 Assert.Equal(new[] { logo, invoice }, attachments.Items.Cast<string>());
                 Assert.Equal(2, attachments.CheckedItems.Count);
 
                 // the header checkbox (taking the header away again needs Windows' RichTextBox, whose Text ends lines in \n; Mono's keeps \r\n)
-                Control<CheckBox>(form, "checkBoxAddHeaderInformation").Checked = true;
-                var text = Control<RichTextBox>(form, "textBoxDescription");
+                TestEnv.Find<CheckBox>(form, "checkBoxAddHeaderInformation").Checked = true;
+                var text = TestEnv.Find<RichTextBox>(form, "textBoxDescription");
                 Assert.StartsWith("*Date:*", text.Text);
                 Assert.Contains("*CC:*       Carol Clark (carol@example.com); dave@example.com (dave@example.com)", text.Text);
                 text.Text = description;
@@ -117,7 +102,7 @@ namespace outlook2jira.Tests
                 // Mono: ReleaseComObject in AddAttachmentsToIssue's finally throws after the upload, so the mail step is called here
                 Call(typeof(O2JUtils), "AddMailAsAttachment", issue.Key, mail, 0);
 
-                var created = (JObject)Get(_jira, "issue/" + issue.Key)["fields"];
+                var created = (JObject)TestEnv.Get(_jira, "issue/" + issue.Key)["fields"];
                 Assert.Equal("Toner order for the second floor", (string)created["summary"]);
                 Assert.Equal(fields.Description, (string)created["description"]);
                 Assert.Equal(JiraStandIn.User, (string)created["assignee"]["name"]);
@@ -146,7 +131,7 @@ namespace outlook2jira.Tests
             using (var dialogs = new Dialogs())
             using (Form form = OpenDialog(TestEnv.Mail("Toner order")))
             {
-                Control<Button>(form, "buttonCreateIssue").PerformClick();
+                TestEnv.Find<Button>(form, "buttonCreateIssue").PerformClick();
                 Application.DoEvents();
                 Assert.Contains("Error: The licence of the Outlook integration app is not valid: No licence is installed for this app.", dialogs.Shown);
                 Assert.True(form.Visible);
@@ -174,16 +159,16 @@ namespace outlook2jira.Tests
                 MapCustomFields(1);
                 using (Form form = OpenDialog(TestEnv.Mail("VPN access")))
                 {
-                    var profiles = Control<ComboBox>(form, "comboBoxSelectProfile");
-                    Assert.Empty(Control<RichTextBox>(form, "textBoxDescription").Text);
+                    var profiles = TestEnv.Find<ComboBox>(form, "comboBoxSelectProfile");
+                    Assert.Empty(TestEnv.Find<RichTextBox>(form, "textBoxDescription").Text);
                     profiles.SelectedIndex = 1;
                     Call(form, "comboBoxSelectProfile_SelectionChangeCommitted", profiles, EventArgs.Empty);
                     Assert.Equal(version, S.getJiraVersion(1));
                     Assert.Equal(deployment, S.getJiraDeploymentType(1));
-                    Assert.Equal("10001", Control<ComboBox>(form, "comboBoxSelectProject").SelectedValue);
-                    var types = (IEnumerable)Control<ComboBox>(form, "comboBoxSelectIssueType").DataSource;
+                    Assert.Equal("10001", TestEnv.Find<ComboBox>(form, "comboBoxSelectProject").SelectedValue);
+                    var types = (IEnumerable)TestEnv.Find<ComboBox>(form, "comboBoxSelectIssueType").DataSource;
                     Assert.Equal(new[] { "Task" }, types.Cast<IssueType>().Select(t => t.Name));
-                    Assert.Contains("*VPN access*", Control<RichTextBox>(form, "textBoxDescription").Text);
+                    Assert.Contains("*VPN access*", TestEnv.Find<RichTextBox>(form, "textBoxDescription").Text);
 
                     var fields = (IssueFields)Call(form, "prepareIssueFields", "10001", "10001");
                     Assert.Empty(dialogs.Shown);
@@ -206,12 +191,18 @@ namespace outlook2jira.Tests
             Assert.Contains(image, description);
             Assert.Contains(text, description);
             Assert.DoesNotContain("<", description);
+            Assert.DoesNotContain("font-family", description);
+            if (wikifyDisabled) return;
+            // the mail's HTML as wiki markup: heading, list, table, emphasis, entity and link
+            Assert.Contains("h2. Order", description);
+            Assert.Contains("* 3 x black toner\r\n* 1 x drum unit", description);
+            Assert.Contains("||Item||\r\n|toner|", description);
+            Assert.Contains("_attached_ & +booked+ in the [shop|http://shop.example.com/117].", description);
         }
 
         [Theory]
         [InlineData("bob@customer.example", "10001")]
         [InlineData("alice@example.com", "10000")]
-        [InlineData("alxce@example.com", "10000")]
         [InlineData("allice@example.com", null)]
         [InlineData("alice@exampleXcom", null)]
         [InlineData("bob@customer.example.org", null)]

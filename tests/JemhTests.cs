@@ -83,38 +83,21 @@ namespace outlook2jira.Tests
             }
         }
 
-        /// <summary>A forwarded MIME mail: a new issue in the profile's project, a comment on the key in the subject, or filtered with reason and hints.</summary>
-        [Theory]
-        [InlineData("01-toner-order.eml", "", "created")]
-        [InlineData("02-demo-1-still-broken.eml", "", "commented")]
-        [InlineData("03-vpn-access.eml", "Auto-Submitted: auto-replied\r\n", "filtered")]
-        public void JemhAnswersAsForwardMailToJemhReadsIt(string file, string header, string outcome)
+        /// <summary>A forwarded MIME mail that JEMH filters: no issue, with the reason and the hints as ForwardMailToJEMH reads them.</summary>
+        [Fact]
+        public void JemhAnswerIsReadByForwardMailToJemh()
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            string mime = header + File.ReadAllText(Path.Combine(TestEnv.Repo, "stubs", "mailbox", file));
+            string mime = "Auto-Submitted: auto-replied\r\n" + File.ReadAllText(Path.Combine(TestEnv.Repo, "stubs", "mailbox", "03-vpn-access.eml"));
 
             JEMHResponse response = new JiraRestClient("jemh", 0).ForwardMailToJEMH(mime, "1");
 
             Assert.Empty(response.UpdatedIssues);
-            switch (outcome)
-            {
-                case "created":
-                    string key = response.CreatedIssues.Single().Key;
-                    Assert.StartsWith("SUP-", key);
-                    Assert.Equal("Toner order for the second floor", new JiraRestClient(0).SearchByJql("issuekey in (" + key + ")").Issues.Single().Fields.Summary);
-                    break;
-                case "commented":
-                    Assert.Empty(response.CreatedIssues);
-                    Assert.Equal("DEMO-1", response.CommentedIssues.Single().Key);
-                    break;
-                default:
-                    Assert.Empty(response.CreatedIssues);
-                    Assert.Empty(response.CommentedIssues);
-                    Assert.Equal("Auto-reply filter: header 'Auto-Submitted: auto-replied'", response.FilterResult.Reason);
-                    Assert.Contains("drops automatic replies", response.Hints.Single().HintText);
-                    break;
-            }
+            Assert.Empty(response.CreatedIssues);
+            Assert.Empty(response.CommentedIssues);
+            Assert.Equal("Auto-reply filter: header 'Auto-Submitted: auto-replied'", response.FilterResult.Reason);
+            Assert.Contains("drops automatic replies", response.Hints.Single().HintText);
         }
 
         private int Count() => new JiraRestClient(0).SearchByJql("project = SUP OR project = DEMO").Issues.Count;

@@ -30,21 +30,19 @@ namespace outlook2jira.Tests
             TestEnv.Settings.Global = new GlobalSettings();
         }
 
-        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
-
-        private static void Click(Form form, string button) => Find<Button>(form, button).PerformClick();
+        private static void Click(Form form, string button) => TestEnv.Find<Button>(form, button).PerformClick();
 
         private static void TestConnection(ConfigProfiles profiles) =>
             typeof(ConfigProfiles).GetMethod("TestConnection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(profiles, null);
 
         private static void Fill(ConfigLogin login, string name, string url, string user, string password, bool cloud = false, string token = "")
         {
-            Find<CheckBox>(login, "checkBoxJiraCloud").Checked = cloud;
-            Find<TextBox>(login, "textBoxProfileName").Text = name;
-            Find<TextBox>(login, "textBoxJiraUrl").Text = url;
-            Find<TextBox>(login, "textBoxUsername").Text = user;
-            Find<TextBox>(login, "textBoxPassword").Text = password;
-            Find<TextBox>(login, "textBoxApiToken").Text = token;
+            TestEnv.Find<CheckBox>(login, "checkBoxJiraCloud").Checked = cloud;
+            TestEnv.Find<TextBox>(login, "textBoxProfileName").Text = name;
+            TestEnv.Find<TextBox>(login, "textBoxJiraUrl").Text = url;
+            TestEnv.Find<TextBox>(login, "textBoxUsername").Text = user;
+            TestEnv.Find<TextBox>(login, "textBoxPassword").Text = password;
+            TestEnv.Find<TextBox>(login, "textBoxApiToken").Text = token;
         }
 
         private static ConfigProfiles OpenProfiles()
@@ -69,7 +67,7 @@ namespace outlook2jira.Tests
         }
 
         private static string[] Details(Form profiles) =>
-            Find<TableLayoutPanel>(profiles, "tableLayoutPanel1").Controls.Cast<Control>().Select(c => c.Text).ToArray();
+            TestEnv.Find<TableLayoutPanel>(profiles, "tableLayoutPanel1").Controls.Cast<Control>().Select(c => c.Text).ToArray();
 
         [Fact]
         public void ProfileIsMadeTestedReorderedDeletedAndSaved()
@@ -91,11 +89,11 @@ namespace outlook2jira.Tests
                 Assert.Equal(new[] { "Stand-in", _jira.Url, "9.4.0", Constants.DEPLOYMENT_TYPE_SERVER }, new[] { made.Name, made.Url, made.JiraVersion, made.DeploymentType });
                 Assert.NotEqual(JiraStandIn.Password, made.Credentials.Password);
                 Assert.Equal(JiraStandIn.Password, TestEnv.Settings.getJiraPassword(1));
-                var grid = Find<DataGridView>(profiles, "dataGridViewProfiles");
+                var grid = TestEnv.Find<DataGridView>(profiles, "dataGridViewProfiles");
                 grid.CurrentCell = grid.Rows[1].Cells[0];
                 using (InLogin(login =>
                 {
-                    Find<TextBox>(login, "textBoxProfileName").Text = "Jira";
+                    TestEnv.Find<TextBox>(login, "textBoxProfileName").Text = "Jira";
                     Click(login, "buttonSave");
                 }))
                     Click(profiles, "buttonEdit");
@@ -158,7 +156,7 @@ namespace outlook2jira.Tests
                     login.Show();
                     Fill(login, "Cloud", cloud.Url, JiraStandIn.CloudUser, "", true, "wrong-token");
                     Click(login, "button_testConnection");
-                    Find<TextBox>(login, "textBoxApiToken").Text = JiraStandIn.ApiToken;
+                    TestEnv.Find<TextBox>(login, "textBoxApiToken").Text = JiraStandIn.ApiToken;
                     Click(login, "button_testConnection");
                 }
                 Assert.Equal(new[]
@@ -191,11 +189,11 @@ namespace outlook2jira.Tests
             using (var profiles = new ConfigProfiles())
             {
                 profiles.Show();
-                var tabs = Find<TabControl>(profiles, "tabControlProfiles");
+                var tabs = TestEnv.Find<TabControl>(profiles, "tabControlProfiles");
                 tabs.SelectedIndex = tabs.TabCount - 1;
-                Find<RadioButton>(profiles, "radioButtonProxyCustom").Checked = true;
-                Find<TextBox>(profiles, "textBoxProxyAddress").Text = address;
-                Find<TextBox>(profiles, "textBoxProxyPort").Text = port;
+                TestEnv.Find<RadioButton>(profiles, "radioButtonProxyCustom").Checked = true;
+                TestEnv.Find<TextBox>(profiles, "textBoxProxyAddress").Text = address;
+                TestEnv.Find<TextBox>(profiles, "textBoxProxyPort").Text = port;
                 tabs.SelectedIndex = 0;
                 Assert.Equal(tabs.TabCount - 1, tabs.SelectedIndex);
                 profiles.Close();
@@ -203,14 +201,14 @@ namespace outlook2jira.Tests
                 Assert.Equal(new[] { "Proxy: " + message, "Proxy: " + message }, dialogs.Shown);
                 Assert.True(TestEnv.Settings.isNoProxy());
 
-                Find<TextBox>(profiles, "textBoxProxyAddress").Text = " 127.0.0.1 ";
-                Find<TextBox>(profiles, "textBoxProxyPort").Text = "3128";
+                TestEnv.Find<TextBox>(profiles, "textBoxProxyAddress").Text = " 127.0.0.1 ";
+                TestEnv.Find<TextBox>(profiles, "textBoxProxyPort").Text = "3128";
                 tabs.SelectedIndex = 0;
                 Assert.Equal(0, tabs.SelectedIndex);
                 Assert.Equal(new[] { false, false }, new[] { TestEnv.Settings.isNoProxy(), TestEnv.Settings.isSystemProxy() });
                 Assert.Equal("127.0.0.1:3128", TestEnv.Settings.getProxyAddress() + ":" + TestEnv.Settings.getProxyPort());
 
-                Find<RadioButton>(profiles, "radioButtonProxySystem").Checked = true;
+                TestEnv.Find<RadioButton>(profiles, "radioButtonProxySystem").Checked = true;
                 profiles.Close();
                 Assert.True(TestEnv.Settings.isSystemProxy());
                 Assert.Contains("\"IsSystemProxy\": true", File.ReadAllText(TestEnv.SettingsFile));
@@ -241,11 +239,11 @@ namespace outlook2jira.Tests
                 using (var dialogs = new Dialogs())
                 using (var profiles = OpenProfiles())
                 {
-                    var tabs = Find<TabControl>(profiles, "tabControlProfiles");
+                    var tabs = TestEnv.Find<TabControl>(profiles, "tabControlProfiles");
                     tabs.SelectedIndex = 2;
-                    Find<RadioButton>(profiles, "radioButtonProxyCustom").Checked = true;
-                    Find<TextBox>(profiles, "textBoxProxyAddress").Text = "127.0.0.1";
-                    Find<TextBox>(profiles, "textBoxProxyPort").Text = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+                    TestEnv.Find<RadioButton>(profiles, "radioButtonProxyCustom").Checked = true;
+                    TestEnv.Find<TextBox>(profiles, "textBoxProxyAddress").Text = "127.0.0.1";
+                    TestEnv.Find<TextBox>(profiles, "textBoxProxyPort").Text = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
                     tabs.SelectedIndex = 0;
                     TestConnection(profiles);
                     Assert.True(lines.TryTake(out string line, 10000), "no request reached the proxy");
@@ -254,7 +252,7 @@ namespace outlook2jira.Tests
 
                     // "no proxy for local addresses": a host name without dots goes straight, past the proxy
                     tabs.SelectedIndex = 2;
-                    Find<CheckBox>(profiles, "checkBoxProxyNoLocal").Checked = true;
+                    TestEnv.Find<CheckBox>(profiles, "checkBoxProxyNoLocal").Checked = true;
                     tabs.SelectedIndex = 0;
                     dialogs.Shown.Clear();
                     TestConnection(profiles);
@@ -279,10 +277,10 @@ namespace outlook2jira.Tests
             using (var profiles = new ConfigProfiles())
             {
                 profiles.Show();
-                Find<TabControl>(profiles, "tabControlProfiles").SelectedIndex = 1;
-                Find<CheckBox>(profiles, "checkBoxLogging").Checked = true;
+                TestEnv.Find<TabControl>(profiles, "tabControlProfiles").SelectedIndex = 1;
+                TestEnv.Find<CheckBox>(profiles, "checkBoxLogging").Checked = true;
                 Assert.Contains("\"IsLogging\": true", File.ReadAllText(TestEnv.SettingsFile));
-                Find<CheckBox>(profiles, "checkBoxDebug").Checked = true;
+                TestEnv.Find<CheckBox>(profiles, "checkBoxDebug").Checked = true;
                 Assert.Contains("\"IsDebug\": true", File.ReadAllText(TestEnv.SettingsFile));
 
                 File.Delete(log);

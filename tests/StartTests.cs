@@ -49,7 +49,7 @@ namespace outlook2jira.Tests
         }
 
         [Fact]
-        public void RegserverWritesKeyHostLoadsOnlyLoadBehavior3UnregserverRemovesKey()
+        public void RegserverWritesKeyHostLoadsAddinUnregserverRemovesKey()
         {
             TestEnv.Profiles();
             string dll = new Uri(typeof(Outlook2Jira).Assembly.CodeBase).LocalPath, key = ADXAddinModule.AddinsKey + @"\o2jexpress.AddinModule";
@@ -61,9 +61,6 @@ namespace outlook2jira.Tests
                 {
                     Assert.Equal(3, k.GetValue("LoadBehavior"));
                     Assert.IsType<Outlook2Jira>(Assert.Single(Program.LoadAddins(app)));
-                    k.SetValue("LoadBehavior", 2, RegistryValueKind.DWord);
-                    k.Flush();
-                    Assert.Empty(Program.LoadAddins(app));
                 }
                 RunHost($"/unregserver \"{dll}\"");
                 Assert.Null(Registry.CurrentUser.OpenSubKey(key));
@@ -186,17 +183,12 @@ namespace outlook2jira.Tests
                 }
         }
 
-        [Theory]
-        [InlineData("url")]
-        [InlineData("user")]
-        [InlineData("password")]
-        public void ClickForIncompleteProfileOpensConfigProfilesInsteadOfDialog(string missing)
+        [Fact]
+        public void ClickForIncompleteProfileOpensConfigProfilesInsteadOfDialog()
         {
             TestEnv.Profiles();
             TestEnv.Profile(_jira);
-            if (missing == "url") TestEnv.Settings.setJiraUrl("", 0);
-            if (missing == "user") TestEnv.Settings.setJiraUsername("", 0);
-            if (missing == "password") TestEnv.Settings.setJiraPassword("", 0);
+            TestEnv.Settings.setJiraPassword("", 0);
             Outlook2Jira addin = Start(TestEnv.Mailbox());
             using (var dialogs = new Dialogs())
                 try

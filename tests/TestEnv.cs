@@ -2,6 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using outlook2jira.Settings;
 using Xunit;
 
@@ -71,6 +76,19 @@ namespace outlook2jira.Tests
                 .GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox).Items
                 .Cast<Microsoft.Office.Interop.Outlook.MailItem>()
                 .First(m => m.Subject != null && m.Subject.Contains(fileStart));
+
+        /// <summary>A control of a form by its name.</summary>
+        public static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        /// <summary>What the stand-in answers to an authenticated GET of /rest/api/2/path (dates left as text).</summary>
+        public static JObject Get(JiraStandIn jira, string path)
+        {
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(JiraStandIn.User + ":" + JiraStandIn.Password));
+                return JObject.Load(new JsonTextReader(new StringReader(web.DownloadString(jira.Url + "/rest/api/2/" + path))) { DateParseHandling = DateParseHandling.None });
+            }
+        }
     }
 
     /// <summary>The Jira stand-in of stubs/JiraServer, on a free port of 127.0.0.1.</summary>
