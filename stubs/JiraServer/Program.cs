@@ -11,7 +11,6 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using Microsoft.AspNetCore.StaticFiles;
 using MimeKit;
 
 string port = "8090", dataPath = Path.Combine(AppContext.BaseDirectory, "jira-data.json");
@@ -71,26 +70,16 @@ async Task<JsonObject?> Body(HttpContext c)
 }
 
 var api = app.MapGroup("/rest/api/2");
-api.MapGet("/serverInfo", () => Results.Json(new JsonObject
-{
-    ["baseUrl"] = store.Base, ["version"] = data.ServerVersion,
-    ["versionNumbers"] = new JsonArray(Regex.Matches(data.ServerVersion, @"\d+").Take(3).Select(m => (JsonNode)int.Parse(m.Value)).ToArray()),
-    ["deploymentType"] = data.DeploymentType, ["buildNumber"] = 940000, ["serverTime"] = Store.Date(DateTimeOffset.Now), ["serverTitle"] = data.ServerTitle
-}));
+api.MapGet("/serverInfo", () => Results.Json(new JsonObject { ["baseUrl"] = store.Base, ["version"] = data.ServerVersion, ["deploymentType"] = data.DeploymentType }));
 api.MapGet("/myself", (HttpContext c) => Results.Json(store.UserJson(Me(c))));
-api.MapGet("/user", (string? username, string? accountId, string? key) =>
-{
-    var u = data.Users.FirstOrDefault(x => username != null ? Store.Eq(x.Name, username) : accountId != null ? x.AccountId == accountId : Store.Eq(x.Key, key));
-    return u != null ? Results.Json(store.UserJson(u))
-        : Store.Err(404, username != null ? $"The user named '{username}' does not exist" : $"The user '{accountId ?? key}' does not exist");
-});
+api.MapGet("/user", (string? username) =>
+    data.Users.FirstOrDefault(x => Store.Eq(x.Name, username)) is User u ? Results.Json(store.UserJson(u)) : Store.Err(404, $"The user named '{username}' does not exist"));
 api.MapGet("/project", () => Results.Json(new JsonArray(data.Projects.Select(p => (JsonNode)store.ProjectJson(p)).ToArray())));
 api.MapGet("/status", () => Results.Json(new JsonArray(data.Statuses.Select(s => (JsonNode)store.StatusJson(s)).ToArray())));
 api.MapGet("/issuetype", () => Results.Json(new JsonArray(data.IssueTypes.Select(t => (JsonNode)store.TypeJson(t)).ToArray())));
 api.MapGet("/field", () => Results.Json(new JsonArray(data.Fields.Select(f => (JsonNode)new JsonObject
 {
-    ["id"] = f.Id, ["key"] = f.Id, ["name"] = f.Name, ["custom"] = f.Custom, ["orderable"] = true, ["navigable"] = true, ["searchable"] = true,
-    ["clauseNames"] = new JsonArray(f.Custom ? $"cf[{f.Id.Split('_').Last()}]" : f.Id, f.Name), ["schema"] = f.Schema?.DeepClone()
+    ["id"] = f.Id, ["name"] = f.Name, ["custom"] = f.Custom, ["schema"] = f.Schema?.DeepClone()
 }).ToArray())));
 
 // Create meta, old style (Jira < 9 and Cloud): projects with their issue types, and the fields when expanded.
@@ -139,21 +128,18 @@ api.MapPost("/issue", async (HttpContext c) =>
     if (type == null) errors["issuetype"] = f["issuetype"] == null ? "issue type is required" : "valid issue type is required";
     var summary = Store.Str(f["summary"]);
     if (string.IsNullOrWhiteSpace(summary)) errors["summary"] = "You must specify a summary of the issue.";
-    Issue? parent = null;
-    if (type?.Subtask == true && (parent = store.Find(Store.Str(f["parent"]?["key"] ?? f["parent"]?["id"]))) == null)
-        errors["parent"] = "Issue type is a sub-task but parent issue key or id not specified.";
     User? assignee = store.UserRef(f["assignee"], out string? unknown);
     if (unknown != null) errors["assignee"] = $"User '{unknown}' does not exist.";
     var custom = new Dictionary<string, JsonNode?>();
     foreach (var (id, v) in f)
     {
-        if (id is "project" or "issuetype" or "summary" or "description" or "assignee" or "parent") continue;
+        if (id is "project" or "issuetype" or "summary" or "description" or "assignee") continue;
         var field = data.Fields.FirstOrDefault(x => x.Id == id && x.Custom);
         string? error = field == null ? $"Field '{id}' cannot be set. It is not on the appropriate screen, or unknown." : Store.CheckValue(field, v);
         if (error != null) errors[id] = error; else custom[id] = v?.DeepClone();
     }
     if (errors.Count > 0) return Store.Err(400, null, errors);
-    var issue = store.Create(p!, type!, summary!, Store.Str(f["description"]), Me(c), assignee, parent, custom);
+    var issue = store.Create(p!, type!, summary!, Store.Str(f["description"]), Me(c), assignee, custom);
     return Results.Json(new JsonObject { ["id"] = issue.Id.ToString(), ["key"] = issue.Key, ["self"] = store.Base + "/rest/api/2/issue/" + issue.Id }, statusCode: 201);
 });
 api.MapGet("/issue/{key}", (string key, string? fields) =>
@@ -163,7 +149,7 @@ api.MapPost("/issue/{key}/comment", async (HttpContext c, string key) =>
     if (store.Find(key) is not Issue i) return Store.NoIssue();
     var body = Store.Str((await Body(c))?["body"]);
     if (string.IsNullOrWhiteSpace(body)) return Store.Err(400, null, new() { ["comment"] = "Comment body can not be empty!" });
-    return Results.Json(store.CommentJson(store.AddComment(i, Me(c), body)), statusCode: 201);
+    return Results.Json(Store.CommentJson(store.AddComment(i, body)), statusCode: 201);
 });
 api.MapPost("/issue/{key}/attachments", async (HttpContext c, string key) =>
 {
@@ -176,17 +162,9 @@ api.MapPost("/issue/{key}/attachments", async (HttpContext c, string key) =>
     {
         using var ms = new MemoryStream();
         await file.CopyToAsync(ms);
-        added.Add(store.AttachmentJson(store.Attach(i, file.FileName, file.ContentType, ms.ToArray(), Me(c))));
+        added.Add(Store.AttachmentJson(store.Attach(i, file.FileName, ms.ToArray())));
     }
     return Results.Json(added);
-});
-api.MapPut("/issue/{key}/assignee", async (HttpContext c, string key) =>
-{
-    if (store.Find(key) is not Issue i) return Store.NoIssue();
-    var user = store.UserRef(await Body(c), out string? unknown);
-    if (unknown != null) return Store.Err(400, null, new() { ["assignee"] = $"User '{unknown}' does not exist." });
-    i.Assignee = user;
-    return Results.NoContent();
 });
 api.MapGet("/search", (string? jql, int? startAt, int? maxResults, string? fields) =>
 {
@@ -200,18 +178,6 @@ api.MapGet("/search", (string? jql, int? startAt, int? maxResults, string? field
         ["issues"] = new JsonArray(hits.Skip(start).Take(max).Select(i => (JsonNode)store.IssueJson(i, fields ?? "*navigable")).ToArray())
     });
 });
-api.MapPut("/mypreferences", async (HttpContext c, string? key) =>
-{
-    using var reader = new StreamReader(c.Request.Body);
-    string text = await reader.ReadToEndAsync();
-    if (string.IsNullOrEmpty(key)) return Store.Err(404, "Preference key was not given.");
-    try { store.Preferences[(Me(c), key)] = JsonNode.Parse(text)?.GetValue<string>() ?? ""; }
-    catch (Exception e) when (e is JsonException or InvalidOperationException) { return Store.Err(400, "The preference value must be a JSON string."); }
-    return Results.NoContent();
-});
-app.MapGet("/secure/attachment/{id:int}/{name}", (int id, string name) =>
-    store.Issues.SelectMany(i => i.Attachments).FirstOrDefault(x => x.Id == id) is Attachment a
-        ? Results.File(a.Content, a.MimeType, a.FileName) : Store.Err(404, "The attachment does not exist."));
 
 // JEMH: profiles, and a forwarded mail: filtered (auto-reply), a comment on the issue its subject names, or a new issue.
 var jemh = app.MapGroup("/rest/jemh/1.0");
@@ -244,21 +210,21 @@ jemh.MapPost("/mail", async (HttpContext c, string? profileId) =>
     var issue = keys.Select(k => store.Find(k)).FirstOrDefault(i => i != null);
     if (issue != null)
     {
-        store.AddComment(issue, author, text);
+        store.AddComment(issue, text);
         result["commentedIssues"]!.AsArray().Add(new JsonObject { ["id"] = issue.Id.ToString(), ["key"] = issue.Key });
     }
     else
     {
         if (keys.Count > 0) hints.Add(new JsonObject { ["hintText"] = $"No issue {string.Join(", ", keys)} exists; a new issue was created." });
         var p = store.Project(profile.ProjectKey)!;
-        issue = store.Create(p, store.TypesOf(p).First(t => !t.Subtask), subject.Trim().Length > 0 ? subject.Trim() : "(no subject)", text, author, null, null, new());
+        issue = store.Create(p, store.TypesOf(p).First(t => !t.Subtask), subject.Trim().Length > 0 ? subject.Trim() : "(no subject)", text, author, null, new());
         result["createdIssues"]!.AsArray().Add(new JsonObject { ["id"] = issue.Id.ToString(), ["key"] = issue.Key });
     }
     foreach (var part in mail.Attachments.OfType<MimePart>().Where(x => x.Content != null))
     {
         using var ms = new MemoryStream();
         part.Content!.DecodeTo(ms);
-        store.Attach(issue, part.FileName ?? "attachment", part.ContentType.MimeType, ms.ToArray(), author);
+        store.Attach(issue, part.FileName ?? "attachment", ms.ToArray());
     }
     return Results.Json(result);
 });
@@ -277,7 +243,6 @@ class Data
 {
     public string ServerVersion { get; set; } = "9.4.0";
     public string DeploymentType { get; set; } = "Server";
-    public string ServerTitle { get; set; } = "Jira";
     public string AppVersion { get; set; } = "";
     public string LicenceInfo { get; set; } = "";
     public List<User> Users { get; set; } = new();
@@ -288,32 +253,101 @@ class Data
     public List<JemhProfile> JemhProfiles { get; set; } = new();
     public List<SeedIssue> Issues { get; set; } = new();
 }
-class User { public string? Name { get; set; } public string? Key { get; set; } public string? Password { get; set; } public string? AccountId { get; set; } public string? ApiToken { get; set; } public string? DisplayName { get; set; } public string? EmailAddress { get; set; } }
-class IssueType { public string Id { get; set; } = ""; public string Name { get; set; } = ""; public bool Subtask { get; set; } public string? Description { get; set; } }
-class Status { public string Id { get; set; } = ""; public string Name { get; set; } = ""; }
-class Field { public string Id { get; set; } = ""; public string Name { get; set; } = ""; public bool Custom { get; set; } public bool Required { get; set; } public JsonObject? Schema { get; set; } }
-class Project { public string Id { get; set; } = ""; public string Key { get; set; } = ""; public string Name { get; set; } = ""; public List<string>? IssueTypes { get; set; } }
-class JemhProfile { public int Id { get; set; } public string Name { get; set; } = ""; public string ProjectKey { get; set; } = ""; }
-class SeedComment { public string? Author { get; set; } public string Body { get; set; } = ""; }
+
+class User
+{
+    public string? Name { get; set; }
+    public string? Password { get; set; }
+    public string? AccountId { get; set; }
+    public string? ApiToken { get; set; }
+    public string? DisplayName { get; set; }
+    public string? EmailAddress { get; set; }
+}
+
+class IssueType
+{
+    public string Id { get; set; } = "";
+    public string Name { get; set; } = "";
+    public bool Subtask { get; set; }
+    public string? Description { get; set; }
+}
+
+class Status
+{
+    public string Id { get; set; } = "";
+    public string Name { get; set; } = "";
+}
+
+class Field
+{
+    public string Id { get; set; } = "";
+    public string Name { get; set; } = "";
+    public bool Custom { get; set; }
+    public bool Required { get; set; }
+    public JsonObject? Schema { get; set; }
+}
+
+class Project
+{
+    public string Id { get; set; } = "";
+    public string Key { get; set; } = "";
+    public string Name { get; set; } = "";
+    public List<string>? IssueTypes { get; set; }
+}
+
+class JemhProfile
+{
+    public int Id { get; set; }
+    public string Name { get; set; } = "";
+    public string ProjectKey { get; set; } = "";
+}
+
 class SeedIssue
 {
-    public string Key { get; set; } = ""; public string IssueType { get; set; } = ""; public string? Status { get; set; } public string Summary { get; set; } = "";
-    public string? Description { get; set; } public string? Reporter { get; set; } public string? Assignee { get; set; } public List<SeedComment> Comments { get; set; } = new();
+    public string Key { get; set; } = "";
+    public string IssueType { get; set; } = "";
+    public string? Status { get; set; }
+    public string Summary { get; set; } = "";
+    public string? Description { get; set; }
+    public string? Reporter { get; set; }
+    public string? Assignee { get; set; }
+    public List<string> Comments { get; set; } = new();
 }
-class Comment { public int Id; public User Author = null!; public string Body = ""; public DateTimeOffset Created; }
-class Attachment { public int Id; public string FileName = ""; public string MimeType = ""; public byte[] Content = Array.Empty<byte>(); public User Author = null!; public DateTimeOffset Created; }
+
+class Comment
+{
+    public int Id;
+    public string Body = "";
+}
+
+class Attachment
+{
+    public int Id;
+    public string FileName = "";
+    public byte[] Content = Array.Empty<byte>();
+}
+
 class Issue
 {
-    public int Id, Number; public string Key = ""; public Project Project = null!; public IssueType Type = null!; public Status Status = null!;
-    public string Summary = ""; public string? Description; public User Reporter = null!; public User? Assignee; public Issue? Parent; public DateTimeOffset Created;
-    public Dictionary<string, JsonNode?> Custom = new(); public List<Comment> Comments = new(); public List<Attachment> Attachments = new();
+    public int Id, Number;
+    public string Key = "";
+    public Project Project = null!;
+    public IssueType Type = null!;
+    public Status Status = null!;
+    public string Summary = "";
+    public string? Description;
+    public User Reporter = null!;
+    public User? Assignee;
+    public DateTimeOffset Created;
+    public Dictionary<string, JsonNode?> Custom = new();
+    public List<Comment> Comments = new();
+    public List<Attachment> Attachments = new();
 }
 
 class Store
 {
     public readonly Data D;
     public readonly List<Issue> Issues = new();
-    public readonly Dictionary<(User, string), string> Preferences = new();
     public string Base = "";
     int _nextId = 10000, _nextComment = 10000, _nextAttachment = 10000;
 
@@ -323,9 +357,9 @@ class Store
         foreach (var s in d.Issues)
         {
             var p = Project(s.Key.Split('-')[0])!;
-            var i = Create(p, TypeOf(p, s.IssueType)!, s.Summary, s.Description, FindUser(s.Reporter) ?? d.Users[0], FindUser(s.Assignee), null, new(), int.Parse(s.Key.Split('-')[1]));
+            var i = Create(p, TypeOf(p, s.IssueType)!, s.Summary, s.Description, FindUser(s.Reporter) ?? d.Users[0], FindUser(s.Assignee), new(), int.Parse(s.Key.Split('-')[1]));
             i.Status = d.Statuses.FirstOrDefault(x => x.Id == s.Status) ?? i.Status;
-            foreach (var c in s.Comments) AddComment(i, FindUser(c.Author) ?? i.Reporter, c.Body);
+            foreach (var c in s.Comments) AddComment(i, c);
         }
     }
 
@@ -359,28 +393,26 @@ class Store
     public IssueType? TypeOf(Project p, string? idOrName) => TypesOf(p).FirstOrDefault(t => t.Id == idOrName || Eq(t.Name, idOrName));
     public Issue? Find(string? idOrKey) => Issues.FirstOrDefault(i => Eq(i.Key, idOrKey?.Trim()) || i.Id.ToString() == idOrKey?.Trim());
 
-    public Issue Create(Project p, IssueType t, string summary, string? description, User reporter, User? assignee, Issue? parent, Dictionary<string, JsonNode?> custom, int number = 0)
+    public Issue Create(Project p, IssueType t, string summary, string? description, User reporter, User? assignee, Dictionary<string, JsonNode?> custom, int number = 0)
     {
         if (number == 0) number = Issues.Where(i => i.Project == p).Select(i => i.Number).DefaultIfEmpty(0).Max() + 1;
         var issue = new Issue
         {
             Id = _nextId++, Number = number, Key = p.Key + "-" + number, Project = p, Type = t, Status = D.Statuses[0], Summary = summary, Description = description,
-            Reporter = reporter, Assignee = assignee, Parent = parent, Custom = custom, Created = DateTimeOffset.Now
+            Reporter = reporter, Assignee = assignee, Custom = custom, Created = DateTimeOffset.Now
         };
         Issues.Add(issue);
         return issue;
     }
-    public Comment AddComment(Issue i, User author, string body)
+    public Comment AddComment(Issue i, string body)
     {
-        var c = new Comment { Id = _nextComment++, Author = author, Body = body, Created = DateTimeOffset.Now };
+        var c = new Comment { Id = _nextComment++, Body = body };
         i.Comments.Add(c);
         return c;
     }
-    public Attachment Attach(Issue i, string fileName, string? mimeType, byte[] content, User author)
+    public Attachment Attach(Issue i, string fileName, byte[] content)
     {
-        if (string.IsNullOrEmpty(mimeType) || mimeType == "application/octet-stream")
-            mimeType = new FileExtensionContentTypeProvider().TryGetContentType(fileName, out var guessed) ? guessed : "application/octet-stream";
-        var a = new Attachment { Id = _nextAttachment++, FileName = fileName, MimeType = mimeType, Content = content, Author = author, Created = DateTimeOffset.Now };
+        var a = new Attachment { Id = _nextAttachment++, FileName = fileName, Content = content };
         i.Attachments.Add(a);
         return a;
     }
@@ -406,12 +438,7 @@ class Store
 
     public JsonObject UserJson(User u)
     {
-        var o = new JsonObject
-        {
-            ["self"] = Base + "/rest/api/2/user?" + (u.AccountId != null ? "accountId=" + u.AccountId : "username=" + u.Name),
-            ["name"] = u.Name, ["key"] = u.Key, ["accountId"] = u.AccountId, ["emailAddress"] = u.EmailAddress, ["displayName"] = u.DisplayName,
-            ["active"] = true, ["timeZone"] = "UTC"
-        };
+        var o = new JsonObject { ["name"] = u.Name, ["accountId"] = u.AccountId, ["emailAddress"] = u.EmailAddress, ["displayName"] = u.DisplayName };
         foreach (var k in o.Where(x => x.Value == null).Select(x => x.Key).ToList()) o.Remove(k);
         return o;
     }
@@ -422,17 +449,8 @@ class Store
     {
         ["required"] = f.Required, ["schema"] = f.Schema?.DeepClone(), ["name"] = f.Name, ["key"] = f.Id, ["hasDefaultValue"] = false, ["operations"] = new JsonArray("set")
     };
-    public JsonObject CommentJson(Comment c) => new()
-    {
-        ["self"] = Base + "/rest/api/2/comment/" + c.Id, ["id"] = c.Id.ToString(), ["author"] = UserJson(c.Author), ["body"] = c.Body,
-        ["updateAuthor"] = UserJson(c.Author), ["created"] = Date(c.Created), ["updated"] = Date(c.Created)
-    };
-    public JsonObject AttachmentJson(Attachment a) => new()
-    {
-        ["self"] = Base + "/rest/api/2/attachment/" + a.Id, ["id"] = a.Id.ToString(), ["filename"] = a.FileName, ["author"] = UserJson(a.Author),
-        ["created"] = Date(a.Created), ["size"] = a.Content.Length, ["mimeType"] = a.MimeType,
-        ["content"] = Base + "/secure/attachment/" + a.Id + "/" + Uri.EscapeDataString(a.FileName)
-    };
+    public static JsonObject CommentJson(Comment c) => new() { ["id"] = c.Id.ToString(), ["body"] = c.Body };
+    public static JsonObject AttachmentJson(Attachment a) => new() { ["id"] = a.Id.ToString(), ["filename"] = a.FileName };
     /// <summary>The issue with its fields; fields ("a,b", "*all", "*navigable") names those to keep.</summary>
     public JsonObject IssueJson(Issue i, string? fields)
     {
@@ -444,7 +462,6 @@ class Store
             ["comment"] = new JsonObject { ["comments"] = new JsonArray(i.Comments.Select(c => (JsonNode)CommentJson(c)).ToArray()), ["maxResults"] = i.Comments.Count, ["total"] = i.Comments.Count, ["startAt"] = 0 },
             ["attachment"] = new JsonArray(i.Attachments.Select(a => (JsonNode)AttachmentJson(a)).ToArray())
         };
-        if (i.Parent != null) f["parent"] = new JsonObject { ["id"] = i.Parent.Id.ToString(), ["key"] = i.Parent.Key, ["fields"] = new JsonObject { ["summary"] = i.Parent.Summary } };
         foreach (var cf in D.Fields.Where(x => x.Custom)) f[cf.Id] = i.Custom.TryGetValue(cf.Id, out var v) ? v?.DeepClone() : null;
         if (!string.IsNullOrEmpty(fields) && fields != "*all" && fields != "*navigable")
         {
@@ -488,8 +505,8 @@ class Store
 class JqlError(string message) : Exception(message);
 
 /// <summary>
-/// The JQL subset the add-in builds: project/status/issuetype/issuekey(key) with = or in (...), summary/description/comment ~ "text*",
-/// AND, OR and parentheses, ORDER BY issuekey|key|created|summary [ASC|DESC]. Anything else is refused as Jira refuses it.
+/// The JQL subset the add-in builds: project/status/issuetype/issuekey with = or in (...), summary/description/comment ~ "text*",
+/// AND, OR and parentheses, ORDER BY issuekey DESC (issues come newest key first). Anything else is refused as Jira refuses it.
 /// </summary>
 class Jql
 {
@@ -543,30 +560,18 @@ class Jql
     {
         Func<Issue, bool> where = _ => true;
         if (Peek.Kind != "end" && !IsWord("order")) where = Or();
-        var order = new List<Comparison<Issue>>();
         if (IsWord("order"))
         {
             _i++;
             if (!IsWord("by")) throw Unexpected("'by'");
-            do
-            {
-                _i++;
-                var f = Expect("word", "a field name");
-                Comparison<Issue> cmp = f.Text.ToLowerInvariant() switch
-                {
-                    "issuekey" or "key" => ByKey,
-                    "created" => (a, b) => a.Id.CompareTo(b.Id),
-                    "summary" => (a, b) => string.Compare(a.Summary, b.Summary, StringComparison.OrdinalIgnoreCase),
-                    _ => throw Error($"Not able to sort using field '{f.Text}'.", f.Pos)
-                };
-                if (IsWord("desc")) { _i++; order.Add((a, b) => cmp(b, a)); }
-                else { if (IsWord("asc")) _i++; order.Add(cmp); }
-            } while (Peek.Kind == ",");
+            _i++;
+            var f = Expect("word", "a field name");
+            if (!f.Text.Equals("issuekey", StringComparison.OrdinalIgnoreCase)) throw Error($"Not able to sort using field '{f.Text}'.", f.Pos);
+            if (IsWord("desc")) _i++;
         }
         if (Peek.Kind != "end") throw Unexpected("either 'OR' or 'AND'");
-        if (order.Count == 0) order.Add((a, b) => ByKey(b, a));
         var hits = _store.Issues.Where(where).ToList();
-        hits.Sort((a, b) => order.Select(c => c(a, b)).FirstOrDefault(r => r != 0));
+        hits.Sort((a, b) => ByKey(b, a));
         return hits;
     }
 
@@ -631,11 +636,11 @@ class Jql
                 NeedOperator(op, f, "=", "in");
                 var statuses = values.Select(v => _store.D.Statuses.FirstOrDefault(s => s.Id == v || Store.Eq(s.Name, v)) ?? throw new JqlError($"The value '{v}' does not exist for the field 'status'.")).ToList();
                 return x => statuses.Contains(x.Status);
-            case "issuetype": case "type":
+            case "issuetype":
                 NeedOperator(op, f, "=", "in");
                 var types = values.Select(v => _store.D.IssueTypes.FirstOrDefault(t => t.Id == v || Store.Eq(t.Name, v)) ?? throw new JqlError($"The value '{v}' does not exist for the field '{f.Text}'.")).ToList();
                 return x => types.Contains(x.Type);
-            case "issuekey": case "key":
+            case "issuekey":
                 NeedOperator(op, f, "=", "in");
                 var issues = values.Select(v => !Regex.IsMatch(v.Trim(), @"^([A-Za-z][A-Za-z0-9_]*-)?\d+$") ? throw new JqlError($"The issue key '{v}' for field '{f.Text}' is invalid.")
                     : _store.Find(v) ?? throw new JqlError($"An issue with key '{v.Trim()}' does not exist for field '{f.Text}'.")).ToList();
