@@ -70,7 +70,6 @@ namespace Microsoft.Office.Interop.Outlook
         OlBodyFormat BodyFormat { get; }
         string SenderName { get; }
         string SenderEmailAddress { get; }
-        string SenderEmailType { get; }
         string To { get; }
         string CC { get; }
         string BCC { get; }

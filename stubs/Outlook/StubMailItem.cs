@@ -71,7 +71,6 @@ namespace Microsoft.Office.Interop.Outlook
         public OlBodyFormat BodyFormat => _message.HtmlBody != null ? OlBodyFormat.olFormatHTML : OlBodyFormat.olFormatPlain;
         public string SenderName => Sender == null ? null : (string.IsNullOrEmpty(Sender.Name) ? Sender.Address : Sender.Name);
         public string SenderEmailAddress => Sender?.Address;
-        public string SenderEmailType => "SMTP";
         public string To => RecipientNames(OlMailRecipientType.olTo);
         public string CC => RecipientNames(OlMailRecipientType.olCC);
         public string BCC => RecipientNames(OlMailRecipientType.olBCC);
