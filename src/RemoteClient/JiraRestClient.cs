@@ -213,7 +213,7 @@ namespace outlook2jira.RemoteClient
         public JiraUser GetUser(string username, string password, string jiraUrl)
         {
             var request = new RestRequest("user", Method.GET);
-            request.AddQueryParameter(_isCloud ? "accountId" : "username", username);
+            request.AddQueryParameter("username", username);
             return Execute<JiraUser>(request, ApiUrl(jiraUrl, JIRA_API_PATH), username, password);
         }
 
