@@ -436,7 +436,7 @@ namespace outlook2jira
 
         private bool isConnectionSettingComplete(int index)
         {
-            if (this._userProperties.Servers.Count > index && !string.IsNullOrEmpty(this._userProperties.getJiraUrl(index)) && !string.IsNullOrEmpty(this._userProperties.getJiraPassword(index)) && !string.IsNullOrEmpty(this._userProperties.getJiraUsername(index)))
+            if (this._userProperties.Servers.Count > index && !string.IsNullOrEmpty(this._userProperties.getJiraUrl(index)) && !string.IsNullOrEmpty(this._userProperties.isJiraCloud(index) ? this._userProperties.getJiraApiToken(index) : this._userProperties.getJiraPassword(index)) && !string.IsNullOrEmpty(this._userProperties.getJiraUsername(index)))
             {
                 return true;
             }

@@ -183,20 +183,25 @@ namespace outlook2jira.Tests
                 }
         }
 
-        [Fact]
-        public void ClickForIncompleteProfileOpensConfigProfilesInsteadOfDialog()
+        /// <summary>A server profile without password is incomplete; a cloud profile needs the API token, not a password.</summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ClickOpensConfigProfilesForIncompleteProfileElseTheDialog(bool cloud)
         {
             TestEnv.Profiles();
-            TestEnv.Profile(_jira);
-            TestEnv.Settings.setJiraPassword("", 0);
-            Outlook2Jira addin = Start(TestEnv.Mailbox());
+            using (var jira = cloud ? new JiraStandIn("1001.0.0", "Cloud") : null)
             using (var dialogs = new Dialogs())
                 try
                 {
+                    TestEnv.Profile(jira ?? _jira, cloud: cloud);
+                    if (!cloud) TestEnv.Settings.setJiraPassword("", 0);
+                    Outlook2Jira addin = Start(TestEnv.Mailbox());
                     Part<ADXRibbonButton>(addin, "adxRibbonButtonExplorerCreateIssueRead").RaiseClick(new StubInspector(TestEnv.Mail("Toner")));
                     Application.DoEvents();
-                    Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is ConfigProfiles);
-                    Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "CreateIssueDialog");
+                    Assert.Equal(!cloud, Application.OpenForms.Cast<Form>().Any(f => f is ConfigProfiles));
+                    Assert.Equal(cloud, Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "CreateIssueDialog"));
+                    Assert.Empty(dialogs.Shown);
                 }
                 finally
                 {
