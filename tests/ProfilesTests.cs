@@ -146,9 +146,9 @@ namespace outlook2jira.Tests
         }
 
         [Fact]
-        public void CloudTestConnectionUsesEmailAndApiToken()
+        public void CloudProfileIsTestedWithEmailAndApiTokenAndSavedOverHttps()
         {
-            using (var cloud = new JiraStandIn("1001.0.0", "Cloud"))
+            using (var cloud = new JiraStandIn("1001.0.0", "Cloud", https: true))
             using (var dialogs = new Dialogs())
             {
                 using (var login = new ConfigLogin(() => { }))
@@ -158,15 +158,19 @@ namespace outlook2jira.Tests
                     Click(login, "button_testConnection");
                     TestEnv.Find<TextBox>(login, "textBoxApiToken").Text = JiraStandIn.ApiToken;
                     Click(login, "button_testConnection");
+                    Click(login, "buttonSave");
                 }
+                Assert.StartsWith("https://localhost:", cloud.Url);
                 Assert.Equal(new[]
                 {
                     "Error: The login of user \"jane.roe@example.com\" failed: You are not authenticated. Authentication required to perform this operation.",
                     "Test connection: Connection successful. Logged in to Jira Cloud as jane.roe@example.com."
                 }, dialogs.Shown);
+                Server saved = Assert.Single(TestEnv.Settings.Servers);
+                Assert.Equal(new[] { cloud.Url, "1001.0.0", Constants.DEPLOYMENT_TYPE_CLOUD }, new[] { saved.Url, saved.JiraVersion, saved.DeploymentType });
+                Assert.Equal(JiraStandIn.ApiToken, TestEnv.Settings.getJiraApiToken(0));
 
-                // the stored cloud profile asks the cloud licence endpoint
-                TestEnv.Profile(cloud, "Cloud", cloud: true);
+                // the saved cloud profile asks the cloud licence endpoint
                 dialogs.Shown.Clear();
                 using (var profiles = OpenProfiles())
                 {

@@ -91,7 +91,8 @@ namespace outlook2jira.Tests
         }
     }
 
-    /// <summary>The Jira stand-in of stubs/JiraServer, on a free port of 127.0.0.1.</summary>
+    /// <summary>The Jira stand-in of stubs/JiraServer, on a free port of 127.0.0.1; with https its certificate is trusted
+    /// in the test run's Mono store (cert-sync --user under XDG_CONFIG_HOME), as the README tells the user.</summary>
     public sealed class JiraStandIn : IDisposable
     {
         public const string User = "jdoe", Password = "jira-pass";
@@ -99,11 +100,13 @@ namespace outlook2jira.Tests
         private readonly Process _process;
         public readonly string Url, Version;
 
-        public JiraStandIn(string version = "9.4.0", string deployment = "Server", string data = null)
+        public JiraStandIn(string version = "9.4.0", string deployment = "Server", string data = null, bool https = false)
         {
             Version = version;
             string dll = Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "bin", "Debug", "net10.0", "JiraServer.dll");
-            _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --version {version} --deployment {deployment}" + (data == null ? "" : $" --data \"{data}\""))
+            string cert = Path.Combine(TestEnv.Root, "jira-cert.pem");
+            _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --version {version} --deployment {deployment}"
+                + (data == null ? "" : $" --data \"{data}\"") + (https ? $" --https \"{cert}\"" : ""))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -113,7 +116,14 @@ namespace outlook2jira.Tests
             {
             }
             Assert.True(line != null, "the Jira stand-in did not start");
-            Url = line.Substring(line.IndexOf("http://", StringComparison.Ordinal)).Trim();
+            Url = line.Substring(line.IndexOf("http", StringComparison.Ordinal)).Trim();
+            if (https)
+                using (Process sync = Process.Start(new ProcessStartInfo("cert-sync", $"--user \"{cert}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    sync.StandardOutput.ReadToEnd();
+                    sync.WaitForExit();
+                    Assert.Equal(0, sync.ExitCode);
+                }
         }
 
         public void Dispose()

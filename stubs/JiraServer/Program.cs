@@ -3,10 +3,14 @@
  * A small working HTTP server on 127.0.0.1 over a JSON data file (users, projects, issue types, statuses,
  * fields, JEMH profiles, a few issues); the issues, comments, attachments and assignees it is given live in
  * memory. Written from the add-in's REST calls; it is not Atlassian's or the JEMH maker's code.
- *   dotnet run --project stubs/JiraServer -- --port 8090 [--data path] [--version 9.4.0] [--deployment Server|Cloud]
+ *   dotnet run --project stubs/JiraServer -- --port 8090 [--data path] [--version 9.4.0] [--deployment Server|Cloud] [--https cert.pem]
+ * With --https it serves https://localhost:PORT with a self-signed certificate for localhost, made at start and written to
+ * cert.pem for the user to trust (under Mono: cert-sync --user cert.pem).
  */
 using System.Globalization;
 using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -14,7 +18,7 @@ using System.Text.RegularExpressions;
 using MimeKit;
 
 string port = "8090", dataPath = Path.Combine(AppContext.BaseDirectory, "jira-data.json");
-string? version = null, deployment = null;
+string? version = null, deployment = null, certPath = null;
 for (int a = 0; a < args.Length; a += 2)
 {
     string? value = a + 1 < args.Length ? args[a + 1] : null;
@@ -24,8 +28,9 @@ for (int a = 0; a < args.Length; a += 2)
         case "--data": dataPath = value!; break;
         case "--version": version = value; break;
         case "--deployment": deployment = value; break;
+        case "--https": certPath = value; break;
         default:
-            Console.Error.WriteLine("usage: JiraServer --port N [--data file.json] [--version 9.4.0] [--deployment Server|Cloud]");
+            Console.Error.WriteLine("usage: JiraServer --port N [--data file.json] [--version 9.4.0] [--deployment Server|Cloud] [--https cert.pem]");
             return 2;
     }
 }
@@ -41,7 +46,18 @@ var store = new Store(data);
 
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = Array.Empty<string>(), ContentRootPath = AppContext.BaseDirectory });
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
-builder.WebHost.UseUrls("http://127.0.0.1:" + port);
+builder.WebHost.UseUrls((certPath == null ? "http" : "https") + "://127.0.0.1:" + port);
+if (certPath != null)
+{
+    using var rsa = RSA.Create(2048);
+    var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+    var names = new SubjectAlternativeNameBuilder();
+    names.AddDnsName("localhost");
+    request.CertificateExtensions.Add(names.Build());
+    var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+    File.WriteAllText(certPath, certificate.ExportCertificatePem());
+    builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = certificate));
+}
 var app = builder.Build();
 
 // One request at a time (the state is plain lists); Basic auth on every call: user name + password or e-mail + API token.
@@ -235,7 +251,8 @@ foreach (var licenceBase in new[] { "/rest/o2j/1.0", "/rest/o2j-cloud/1.0" })
 
 app.MapFallback((HttpContext c) => Store.Err(404, "null for uri: " + store.Base + c.Request.Path));
 app.Start();
-Console.WriteLine($"Jira stand-in {data.ServerVersion} ({data.DeploymentType}) listening on {string.Join(", ", app.Urls)}");
+// Mono checks the certificate's name only for a host name, not for 127.0.0.1: https is announced on localhost
+Console.WriteLine($"Jira stand-in {data.ServerVersion} ({data.DeploymentType}) listening on {string.Join(", ", app.Urls).Replace("https://127.0.0.1", "https://localhost")}");
 app.WaitForShutdown();
 return 0;
 
