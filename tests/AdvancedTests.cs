@@ -195,10 +195,7 @@ namespace outlook2jira.Tests
         [Fact]
         public void JemhStaysOffWithoutProfilesAndOnCloud()
         {
-            string data = Path.Combine(TestEnv.Root, "jira-no-jemh.json");
-            File.WriteAllText(data, File.ReadAllText(Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "jira-data.json"))
-                .Replace("\"jemhProfiles\"", "\"unusedJemhProfiles\""));
-            using (var noJemh = new JiraStandIn(data: data))
+            using (var noJemh = new JiraStandIn(data: TestEnv.DataWithoutJemhProfiles()))
             using (var d = new Dialogs())
             {
                 TestEnv.Profiles();

@@ -65,10 +65,7 @@ namespace outlook2jira.Tests
         [InlineData(false)]
         public void ProfileChoiceDoesNotOpenWithoutProfiles(bool callFails)
         {
-            string data = Path.Combine(TestEnv.Root, "no-jemh-profiles.json");
-            File.WriteAllText(data, File.ReadAllText(Path.Combine(TestEnv.Repo, "stubs", "JiraServer", "jira-data.json"))
-                .Replace("\"jemhProfiles\": [", "\"jemhProfiles\": [], \"unused\": ["));
-            using (var jira = new JiraStandIn(data: data))
+            using (var jira = new JiraStandIn(data: TestEnv.DataWithoutJemhProfiles()))
             using (var dialogs = new Dialogs())
             {
                 TestEnv.Profiles();

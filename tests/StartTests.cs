@@ -57,7 +57,7 @@ namespace outlook2jira.Tests
             try
             {
                 RunHost($"/regserver \"{dll}\"");
-                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key, true))
+                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key))
                 {
                     Assert.Equal(3, k.GetValue("LoadBehavior"));
                     Assert.IsType<Outlook2Jira>(Assert.Single(Program.LoadAddins(app)));

@@ -77,6 +77,14 @@ namespace outlook2jira.Tests
                 .Cast<Microsoft.Office.Interop.Outlook.MailItem>()
                 .First(m => m.Subject != null && m.Subject.Contains(fileStart));
 
+        /// <summary>A copy of the stand-in's data without JEMH profiles, for its --data.</summary>
+        public static string DataWithoutJemhProfiles()
+        {
+            string data = Path.Combine(Root, "jira-no-jemh.json");
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(Repo, "stubs", "JiraServer", "jira-data.json")).Replace("\"jemhProfiles\"", "\"unusedJemhProfiles\""));
+            return data;
+        }
+
         /// <summary>A control of a form by its name.</summary>
         public static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
 
