@@ -213,7 +213,7 @@ namespace outlook2jira
         {
             var htmlBody = mailItem.HTMLBody;
             string pattern = "<img[^>]*?src\\s*=\\s*[\"']?([^'\" >]+?)[ '\"][^>]*?>";
-            Regex r = new Regex(pattern);
+            Regex r = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
             MatchCollection matches;
             matches = Regex.Matches(htmlBody, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
