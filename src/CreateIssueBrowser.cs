@@ -87,6 +87,7 @@ namespace outlook2jira
             this._assignToUser = assignToUser;
 
             InitializeComponent();
+            FormClosed += CreateIssueBrowser_FormClosed;
             webBrowser1.WebBrowserShortcutsEnabled = true;
             // Hides Script Errors
             webBrowser1.ScriptErrorsSuppressed = true;
