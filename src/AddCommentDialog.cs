@@ -342,12 +342,13 @@ namespace outlook2jira
                 {
                     releaseAttachmentObject = true;
                 }
-                addComment(jiraIssue.Key, imageMarkup, releaseAttachmentObject, out errorMessage);
+                JiraComment comment = addComment(jiraIssue.Key, imageMarkup, releaseAttachmentObject, out errorMessage);
                 if (!String.IsNullOrEmpty(errorMessage))
                 {
                     error = errorMessage;
                 }
-                addedIssues.Add(jiraIssue.Key);
+                if ((comment != null) || checkBoxAttachmentsOnly.Checked)
+                    addedIssues.Add(jiraIssue.Key);
                 cntIssues++;
             }
             Visible = false;
