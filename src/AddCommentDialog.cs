@@ -560,7 +560,7 @@ namespace outlook2jira
         {
             if (Clipboard.ContainsText())
             {
-                textBoxDescription.Text = textBoxDescription.Text + Clipboard.GetText(TextDataFormat.Text).ToString();
+                textBoxDescription.SelectedText = Clipboard.GetText(TextDataFormat.Text).ToString();
             }
         }
 
