@@ -258,11 +258,11 @@ namespace outlook2jira {
         private void buttonShowLogfile_Click(object sender, EventArgs e) {
             string filename = getLogFile();
             if (filename != null) {
-                // Single quotes are removed before the existence check, since the evaluated path
-                // may be quoted. Notepad still gets the path as returned.
+                // Single quotes are removed before the existence check and for notepad, since the
+                // evaluated path may be quoted.
                 if (File.Exists(Regex.Replace(filename, "'", ""))) {
                     MessageBox.Show(filename);
-                    Process.Start("notepad.exe", filename);
+                    Process.Start("notepad.exe", Regex.Replace(filename, "'", ""));
                 } else {
                     // Includes the path that was looked for, so the user can see where the log
                     // should have been.
