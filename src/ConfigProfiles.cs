@@ -415,8 +415,8 @@ namespace outlook2jira {
 
         /// <summary>
         /// Validates only for the custom option. Address and port must be both empty or both
-        /// filled, and a filled port must parse as an integer from 1 to 65534. For example, "8080"
-        /// passes, while "0", "65535" or "abc" fail.
+        /// filled, and a filled port must parse as an integer from 1 to 65535. For example, "8080"
+        /// passes, while "0", "65536" or "abc" fail.
         /// </summary>
         private bool isProxySettingOk() {
             if (radioButtonProxyCustom.Checked) {
@@ -427,7 +427,7 @@ namespace outlook2jira {
                 }
                 if (!string.IsNullOrEmpty(textBoxProxyPort.Text.Trim())) {
                     int port;
-                    if (!int.TryParse(textBoxProxyPort.Text.Trim(), out port) || port <= 0 || port >= 65535) {
+                    if (!int.TryParse(textBoxProxyPort.Text.Trim(), out port) || port <= 0 || port > 65535) {
                         MessageBox.Show(_resMan.GetString("proxyPortHasToBeANumber"), "Proxy", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }

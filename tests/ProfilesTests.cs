@@ -186,7 +186,7 @@ namespace outlook2jira.Tests
         [InlineData("", "8080", "Please enter the proxy address and port.")]
         [InlineData("proxy.local", "", "Please enter the proxy address and port.")]
         [InlineData("proxy.local", "abc", "The proxy port has to be a number.")]
-        [InlineData("proxy.local", "65535", "The proxy port has to be a number.")]
+        [InlineData("proxy.local", "65536", "The proxy port has to be a number.")]
         public void CustomProxyNeedsAddressAndPortOnTabChangeAndClose(string address, string port, string message)
         {
             using (var dialogs = new Dialogs())
