@@ -79,8 +79,10 @@ namespace outlook2jira {
         
         private void PopulateServerInfo() {
             // Clearing and re-adding the six caption labels to column 0 removes the value labels
-            // from the previous profile before new ones are created.
+            // from the previous profile, which are disposed, before new ones are created.
+            var valueLabels = tableLayoutPanel1.Controls.Cast<Control>().Where(c => tableLayoutPanel1.GetColumn(c) == 2).ToList();
             tableLayoutPanel1.Controls.Clear();
+            valueLabels.ForEach(c => c.Dispose());
             tableLayoutPanel1.Controls.Add(labelJiraUrl, 0, 0);
             tableLayoutPanel1.Controls.Add(labelUsername, 0, 1);
             tableLayoutPanel1.Controls.Add(labelDeploymentType, 0, 2);
