@@ -198,13 +198,13 @@ namespace outlook2jira
             if (_index == -1)
             {
                 // create new profile
-                var username = Convert.ToBase64String(TextUtils.Protect(Encoding.ASCII.GetBytes(textBoxUsername.Text)));
-                var password = Convert.ToBase64String(TextUtils.Protect(Encoding.ASCII.GetBytes(textBoxPassword.Text)));
+                var username = Convert.ToBase64String(TextUtils.Protect(Encoding.UTF8.GetBytes(textBoxUsername.Text)));
+                var password = Convert.ToBase64String(TextUtils.Protect(Encoding.UTF8.GetBytes(textBoxPassword.Text)));
                 var apiToken = string.Empty;
 
                 if(checkBoxJiraCloud.Checked)
                 {
-                    apiToken = Convert.ToBase64String(TextUtils.Protect(Encoding.ASCII.GetBytes(textBoxApiToken.Text)));
+                    apiToken = Convert.ToBase64String(TextUtils.Protect(Encoding.UTF8.GetBytes(textBoxApiToken.Text)));
                 }
 
                 _userProperties.Servers.Add(new Settings.Server()

@@ -146,6 +146,29 @@ namespace outlook2jira.Tests
         }
 
         [Fact]
+        public void CredentialsWithNonAsciiCharactersAreKeptAsTyped()
+        {
+            using (new Dialogs())
+            {
+                using (var login = new ConfigLogin(() => { }))
+                {
+                    login.Show();
+                    Fill(login, "Umlaut", _jira.Url, "jdöe", "pässwort");
+                    Click(login, "buttonSave");
+                }
+                Assert.Equal(new[] { "jdöe", "pässwort" }, new[] { TestEnv.Settings.getJiraUsername(0), TestEnv.Settings.getJiraPassword(0) });
+                // editing the profile stores them through O2JSettings
+                using (var login = new ConfigLogin(0, () => { }))
+                {
+                    login.Show();
+                    TestEnv.Find<TextBox>(login, "textBoxPassword").Text = "jira-päss";
+                    Click(login, "buttonSave");
+                }
+                Assert.Equal("jira-päss", TestEnv.Settings.getJiraPassword(0));
+            }
+        }
+
+        [Fact]
         public void CloudProfileIsTestedWithEmailAndApiTokenAndSavedOverHttps()
         {
             using (var cloud = new JiraStandIn("1001.0.0", "Cloud", https: true))

@@ -11,7 +11,7 @@ namespace outlook2jira.Settings
     /// The add-in's settings: the server profiles and the global values, kept as JSON in
     /// %APPDATA%/outlook2jira/settings.json. One instance is loaded when first used; Save writes it back.
     /// Index -1 means the first profile. Jira credentials and the proxy password are kept DPAPI-protected
-    /// (Base64 of TextUtils.Protect of the ASCII bytes, as ConfigLogin stores a new profile); their
+    /// (Base64 of TextUtils.Protect of the UTF-8 bytes, as ConfigLogin stores a new profile); their
     /// accessors take and give them in clear.
     /// </summary>
     public class O2JSettings : ISettingsManager
@@ -51,12 +51,12 @@ namespace outlook2jira.Settings
 
         private static string Protect(string value)
         {
-            return string.IsNullOrEmpty(value) ? "" : Convert.ToBase64String(TextUtils.Protect(Encoding.ASCII.GetBytes(value)));
+            return string.IsNullOrEmpty(value) ? "" : Convert.ToBase64String(TextUtils.Protect(Encoding.UTF8.GetBytes(value)));
         }
 
         private static string Unprotect(string value)
         {
-            return string.IsNullOrEmpty(value) ? "" : Encoding.ASCII.GetString(TextUtils.Unprotect(Convert.FromBase64String(value)));
+            return string.IsNullOrEmpty(value) ? "" : Encoding.UTF8.GetString(TextUtils.Unprotect(Convert.FromBase64String(value)));
         }
 
         public string getJiraUsername(int index = -1) { return Unprotect(At(index)?.Credentials?.Username); }

@@ -56,7 +56,7 @@ namespace outlook2jira.Settings
     }
 
     /// <summary>
-    /// Kept protected (Base64 of TextUtils.Protect of the ASCII bytes); O2JSettings' accessors give them in clear.
+    /// Kept protected (Base64 of TextUtils.Protect of the UTF-8 bytes); O2JSettings' accessors give them in clear.
     /// </summary>
     public class Credentials
     {
