@@ -111,6 +111,8 @@ namespace outlook2jira
 
                     proxyAddress = sysProxy.GetProxy(new Uri(this._jiraUrl)).Host;
                    port = sysProxy.GetProxy(new Uri(this._jiraUrl)).Port.ToString();
+                    // a Jira host that the system proxy bypasses is reached directly
+                    if (sysProxy.IsBypassed(new Uri(this._jiraUrl))) proxyAddress = null;
                 }
                 else
                 {
@@ -123,7 +125,7 @@ namespace outlook2jira
                     _proxyPassword = _userProperties.getProxyPassword();
                 }
 
-                SetProxyServer(proxyAddress + ":" + port);
+                SetProxyServer(proxyAddress == null ? null : proxyAddress + ":" + port);
             }
 
 
