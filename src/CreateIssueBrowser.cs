@@ -186,7 +186,7 @@ namespace outlook2jira
             // to fill up password field.
             this.webBrowser1.Visible = false;
             webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(LoginToJiraCloud);
-            this.webBrowser1.Navigate("https://id.atlassian.com/login?email=" + Uri.EscapeUriString(this._jiraUsername));
+            this.webBrowser1.Navigate("https://id.atlassian.com/login?email=" + Uri.EscapeDataString(this._jiraUsername));
         }
 
         private void LoginToJiraCloud(object sender, WebBrowserDocumentCompletedEventArgs e)
