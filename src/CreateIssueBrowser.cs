@@ -268,10 +268,9 @@ namespace outlook2jira
 
         private void WaitForCloudLoginCompleted(Object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (this._dispatcherTimer != null) this._dispatcherTimer.Stop();
-
             if (this.webBrowser1.Url.ToString().StartsWith("https://start.atlassian"))
             {
+                if (this._dispatcherTimer != null) this._dispatcherTimer.Stop();
                 if (_logging)
                 {
                     _logger.Debug("WaitForCloudLoginCompleted: Jira Cloud Login completed");
