@@ -635,6 +635,8 @@ namespace outlook2jira
             // Convert structure to IntPtr
             Marshal.StructureToPtr(proxyInfo, proxyInfoPtr, true);
             NativeMethods.InternetSetOption(IntPtr.Zero, INTERNET_OPTION_PROXY, proxyInfoPtr, Marshal.SizeOf(proxyInfo));
+            proxyInfo.Dispose();
+            Marshal.FreeCoTaskMem(proxyInfoPtr);
         }
         #endregion
 
