@@ -360,19 +360,20 @@ namespace outlook2jira
 
         private void adxCommandBarButton2007CreateJiraIssue_Click(object sender)
         {
-            int tag = ((ADXRibbonButton)sender).Tag;
+            // the command-bar buttons stand for the first profile, as the static ribbon buttons do
+            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
             this.CreateJiraIssue(this.OutlookApp.ActiveExplorer(), tag);
         }
 
         private void adxCommandBarButton2007AddComment_Click(object sender)
         {
-            int tag = ((ADXRibbonButton)sender).Tag;
+            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
             this.AddJiraComment(this.OutlookApp.ActiveExplorer(), tag);
         }
 
         private void adxCommandBarButton2007ForwardJEMH_Click(object sender)
         {
-            int tag = ((ADXRibbonButton)sender).Tag;
+            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
             this.ForwardMailToJEMH(this.OutlookApp.ActiveExplorer(), tag);
         }
 

@@ -39,6 +39,14 @@ namespace outlook2jira.Tests
                     Assert.Same(app, addin.OutlookApp);
                     Assert.NotNull(Field(addin, "_userProperties"));   // set by AddinInitialize
 
+                    // the Outlook 2007 command-bar buttons reach the explorer's mail, where Mono's ReleaseComObject stops (README)
+                    foreach (var pair in new[] { ("CreateJiraIssue", "CreateIssue"), ("AddComment", "AddComment"), ("ForwardJEMH", "ForwardJEMH") })
+                    {
+                        var click = typeof(Outlook2Jira).GetMethod("adxCommandBarButton2007" + pair.Item1 + "_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                        var e = Assert.Throws<TargetInvocationException>(() => click.Invoke(addin, new[] { Field(addin, "adxCommandBarButtonContext2007" + pair.Item2) }));
+                        Assert.Contains("GetMailItemFromContext", e.InnerException.StackTrace);
+                    }
+
                     var window = new OutlookHost.MessageWindow(mail, new[] { (AddinExpress.MSO.ADXAddinModule)addin }.ToList());
                     window.Show();
                     System.Windows.Forms.Application.DoEvents();
