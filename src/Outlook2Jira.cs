@@ -219,6 +219,8 @@ namespace outlook2jira
                 else if (Enumerable.Count<Server>(servers) > 1)
                 {
                     this.adxRibbonButtonContextForwardToJEMH.Visible=(false);
+                    this.adxRibbonButtonExplorerForwardJEMH.Visible=(true);
+                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible=(true);
                     this.adxRibbonMenuDynamicJemh.Visible=(true);
                 }
                 else
