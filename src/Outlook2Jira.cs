@@ -428,6 +428,7 @@ namespace outlook2jira
                     {
                         selectJEMHProfile.ShowDialog();
                     }
+                    selectJEMHProfile.Dispose();
                 }
                 else
                 {
