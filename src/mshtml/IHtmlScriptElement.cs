@@ -12,18 +12,21 @@ namespace mshtml
     [TypeIdentifier]
     public interface IHTMLScriptElement
     {
+        // src, htmlFor and event come first in the vtable, each as put and get
+        void _VtblGap1_6();
+
         [DispId(1006)]
         string text
         {
             [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
             [DispId(1006)]
-            [return: MarshalAs(UnmanagedType.BStr)]
-            get;
-            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-            [DispId(1006)]
             [param: In]
             [param: MarshalAs(UnmanagedType.BStr)]
             set;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+            [DispId(1006)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
         }
     }
 }
