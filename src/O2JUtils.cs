@@ -221,11 +221,10 @@ namespace outlook2jira
 
             foreach (Match match in matches)
             {
+                // an image without markup (e.g. an external one) gets an empty one, so that each
+                // markup replaces its own tag; the tag would be stripped with the other HTML anyway
                 var replacement = imageContentIdToMarkup(match.Groups[1].Value, mailItem, attachmentSuffix, index);
-                if (string.IsNullOrEmpty(replacement) == false)
-                {
-                    imgMarkups.AddLast(replacement);
-                }
+                imgMarkups.AddLast(replacement);
             }
             for (int i = 0; i < imgMarkups.Count; i++)
             {

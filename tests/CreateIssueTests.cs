@@ -190,6 +190,8 @@ namespace outlook2jira.Tests
             string description = O2JUtils.generateDescription(false, TestEnv.Mail("Toner order"), "", false, 0);
             Assert.Contains(image, description);
             Assert.Contains(text, description);
+            // the mail's external banner comes first and keeps no markup: the logo stays in its place
+            Assert.True(description.IndexOf(image) > description.IndexOf(text));
             Assert.DoesNotContain("<", description);
             Assert.DoesNotContain("font-family", description);
             if (wikifyDisabled) return;
