@@ -1001,6 +1001,7 @@ namespace outlook2jira
 					}
                 }
 				Marshal.ReleaseComObject(oRecips);
+				Marshal.ReleaseComObject(replyItem);
             }
             catch (Exception)
             {
