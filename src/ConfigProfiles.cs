@@ -260,11 +260,12 @@ namespace outlook2jira {
         private void buttonShowLogfile_Click(object sender, EventArgs e) {
             string filename = getLogFile();
             if (filename != null) {
-                // Single quotes are removed before the existence check and for notepad, since the
+                // Single quotes are removed for the existence check and for notepad, since the
                 // evaluated path may be quoted.
-                if (File.Exists(Regex.Replace(filename, "'", ""))) {
+                string path = Regex.Replace(filename, "'", "");
+                if (File.Exists(path)) {
                     MessageBox.Show(filename);
-                    Process.Start("notepad.exe", Regex.Replace(filename, "'", ""));
+                    Process.Start("notepad.exe", path);
                 } else {
                     // Includes the path that was looked for, so the user can see where the log
                     // should have been.

@@ -363,19 +363,19 @@ namespace outlook2jira
         private void adxCommandBarButton2007CreateJiraIssue_Click(object sender)
         {
             // the command-bar buttons stand for the first profile, as the static ribbon buttons do
-            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
+            int tag = 0;
             this.CreateJiraIssue(this.OutlookApp.ActiveExplorer(), tag);
         }
 
         private void adxCommandBarButton2007AddComment_Click(object sender)
         {
-            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
+            int tag = 0;
             this.AddJiraComment(this.OutlookApp.ActiveExplorer(), tag);
         }
 
         private void adxCommandBarButton2007ForwardJEMH_Click(object sender)
         {
-            int tag = (sender as ADXRibbonButton)?.Tag ?? 0;
+            int tag = 0;
             this.ForwardMailToJEMH(this.OutlookApp.ActiveExplorer(), tag);
         }
 
