@@ -10,18 +10,15 @@ namespace outlook2jira
         public static void ToEMLStream(this MailMessage message, Stream stream)
         {
             Assembly assembly = typeof(SmtpClient).Assembly;
-            Type registryType = assembly.GetType("System.Net.Mail.MailWriter");
-            ConstructorInfo x;
-            x = registryType.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance,
+            Type mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+            ConstructorInfo mailWriterConstructor = mailWriterType.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance,
                 null, new[] { typeof(Stream), typeof(bool) }, null);
-            object registry = x.Invoke(new object[] { stream, true });
-            MethodInfo y;
-            y = typeof(MailMessage).GetMethod("Send", BindingFlags.NonPublic | BindingFlags.Instance);
-            y.Invoke(message, BindingFlags.NonPublic | BindingFlags.Instance, null,
-                new[] { registry, true, true }, null);
-            MethodInfo cmethod;
-            cmethod = registryType.GetMethod("Close", BindingFlags.Instance | BindingFlags.NonPublic);
-            cmethod.Invoke(registry, BindingFlags.NonPublic | BindingFlags.Instance, null, new Object[] { }, null);
+            object mailWriter = mailWriterConstructor.Invoke(new object[] { stream, true });
+            MethodInfo sendMethod = typeof(MailMessage).GetMethod("Send", BindingFlags.NonPublic | BindingFlags.Instance);
+            sendMethod.Invoke(message, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new[] { mailWriter, true, true }, null);
+            MethodInfo closeMethod = mailWriterType.GetMethod("Close", BindingFlags.Instance | BindingFlags.NonPublic);
+            closeMethod.Invoke(mailWriter, BindingFlags.NonPublic | BindingFlags.Instance, null, new Object[] { }, null);
         }
     }
 }
