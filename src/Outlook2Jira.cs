@@ -177,7 +177,7 @@ namespace outlook2jira
             ADXAddinModule.ADXUnregister(t);
         }
 
-        private void adxRibbonButtonExplorerCreateIssue_PropertyChanging(object sender, ADXRibbonPropertyChangingEventArgs e)
+        private void adxRibbonButtonContextCreateIssue_PropertyChanging(object sender, ADXRibbonPropertyChangingEventArgs e)
         {
             try
             {
@@ -252,7 +252,7 @@ namespace outlook2jira
             aboutO2J.ShowDialog();
         }
 
-        private void adxBackstageRegularButton2_OnClick(object sender, IRibbonControl control)
+        private void adxBackstageRegularButtonConnection_OnClick(object sender, IRibbonControl control)
         {
             if (this._formConfigProfiles == null || this._formConfigProfiles.IsDisposed)
             {
@@ -262,7 +262,7 @@ namespace outlook2jira
             this._formConfigProfiles.BringToFront();
         }
 
-        private void adxBackstageRegularButton3_OnClick(object sender, IRibbonControl control)
+        private void adxBackstageRegularButtonDocumentation_OnClick(object sender, IRibbonControl control)
         {
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://documentation.vendor.example/tool/latest"));
         }
@@ -596,7 +596,7 @@ namespace outlook2jira
             this.adxRibbonButtonContextCreateIssue.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonContextCreateIssue.Ribbons = (AddinExpress.MSO.ADXRibbons)17930243u;
             this.adxRibbonButtonContextCreateIssue.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.CreateJiraIssue_OnClick);
-            this.adxRibbonButtonContextCreateIssue.PropertyChanging += new AddinExpress.MSO.ADXRibbonPropertyChanging_EventHandler(this.adxRibbonButtonExplorerCreateIssue_PropertyChanging);
+            this.adxRibbonButtonContextCreateIssue.PropertyChanging += new AddinExpress.MSO.ADXRibbonPropertyChanging_EventHandler(this.adxRibbonButtonContextCreateIssue_PropertyChanging);
             componentResourceManager.ApplyResources(this.adxRibbonMenuDynamicCreateIssue, "adxRibbonMenuDynamicCreateIssue");
             this.adxRibbonMenuDynamicCreateIssue.Dynamic = true;
             this.adxRibbonMenuDynamicCreateIssue.Id = "adxRibbonMenu_a4bcce3727644b7c9ea2336e054460b3";
@@ -731,7 +731,7 @@ namespace outlook2jira
             this.adxBackstageRegularButtonConnection.ImageList = this.o2jImages_2020_128;
             this.adxBackstageRegularButtonConnection.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxBackstageRegularButtonConnection.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxBackstageRegularButtonConnection.OnClick += new AddinExpress.MSO.ADXRibbonOnClick_EventHandler(this.adxBackstageRegularButton2_OnClick);
+            this.adxBackstageRegularButtonConnection.OnClick += new AddinExpress.MSO.ADXRibbonOnClick_EventHandler(this.adxBackstageRegularButtonConnection_OnClick);
             this.o2jImages_2020_128.ImageStream = (System.Windows.Forms.ImageListStreamer)componentResourceManager.GetObject("o2jImages_2020_128.ImageStream");
             this.o2jImages_2020_128.TransparentColor = System.Drawing.Color.Transparent;
             this.o2jImages_2020_128.Images.SetKeyName(0, "toifj_documentation_128.png");
@@ -752,7 +752,7 @@ namespace outlook2jira
             this.adxBackstageRegularButtonDocumentation.ImageList = this.o2jImages_2020_128;
             this.adxBackstageRegularButtonDocumentation.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxBackstageRegularButtonDocumentation.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxBackstageRegularButtonDocumentation.OnClick += new AddinExpress.MSO.ADXRibbonOnClick_EventHandler(this.adxBackstageRegularButton3_OnClick);
+            this.adxBackstageRegularButtonDocumentation.OnClick += new AddinExpress.MSO.ADXRibbonOnClick_EventHandler(this.adxBackstageRegularButtonDocumentation_OnClick);
             componentResourceManager.ApplyResources(this.adxBackstageLabelControl2, "adxBackstageLabelControl2");
             this.adxBackstageLabelControl2.Id = "adxBackstageLabelControl_1f31d5b4363a49de88c25ee6d9826e0e";
             this.adxBackstageLabelControl2.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
