@@ -157,11 +157,10 @@ namespace outlook2jira
             {
                 Outlook2Jira._logger.Debug("Add-in Startup");
             }
-            int num = base.HostMajorVersion;
-            if (num >= 14)
+            if (base.HostMajorVersion >= 14)
             {
-                ((ADXCommandBar)this.adxContextMenu2007).UseForRibbon = false;
-                ((ADXCommandBar)this.adxOlExplorerMainMenu2007).UseForRibbon = false;
+                this.adxContextMenu2007.UseForRibbon = false;
+                this.adxOlExplorerMainMenu2007.UseForRibbon = false;
             }
         }
 
@@ -183,17 +182,17 @@ namespace outlook2jira
             {
                 if (this._userProperties.Servers.Count > 1)
                 {
-                    this.adxRibbonButtonContextCreateIssue.Visible=(false);
-                    this.adxRibbonButtonContextAddComment.Visible=(false);
-                    this.adxRibbonMenuDynamicCreateIssue.Visible=(true);
-                    this.adxRibbonMenuDynamicAddComment.Visible=(true);
+                    this.adxRibbonButtonContextCreateIssue.Visible = false;
+                    this.adxRibbonButtonContextAddComment.Visible = false;
+                    this.adxRibbonMenuDynamicCreateIssue.Visible = true;
+                    this.adxRibbonMenuDynamicAddComment.Visible = true;
                 }
                 else
                 {
-                    this.adxRibbonButtonContextCreateIssue.Visible=(true);
-                    this.adxRibbonButtonContextAddComment.Visible=(true);
-                    this.adxRibbonMenuDynamicCreateIssue.Visible=(false);
-                    this.adxRibbonMenuDynamicAddComment.Visible=(false);
+                    this.adxRibbonButtonContextCreateIssue.Visible = true;
+                    this.adxRibbonButtonContextAddComment.Visible = true;
+                    this.adxRibbonMenuDynamicCreateIssue.Visible = false;
+                    this.adxRibbonMenuDynamicAddComment.Visible = false;
                 }
             }
             catch (System.Exception)
@@ -209,26 +208,26 @@ namespace outlook2jira
                     from server in this._userProperties.Servers
                     where server.IsJemhActivated
                     select server;
-                if (Enumerable.Count<Server>(servers) == 0)
+                if (servers.Count() == 0)
                 {
-                    this.adxRibbonButtonContextForwardToJEMH.Visible=(false);
-                    this.adxRibbonButtonExplorerForwardJEMH.Visible=(false);
-                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible=(false);
-                    this.adxRibbonMenuDynamicJemh.Visible=(false);
+                    this.adxRibbonButtonContextForwardToJEMH.Visible = false;
+                    this.adxRibbonButtonExplorerForwardJEMH.Visible = false;
+                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible = false;
+                    this.adxRibbonMenuDynamicJemh.Visible = false;
                 }
-                else if (Enumerable.Count<Server>(servers) > 1)
+                else if (servers.Count() > 1)
                 {
-                    this.adxRibbonButtonContextForwardToJEMH.Visible=(false);
-                    this.adxRibbonButtonExplorerForwardJEMH.Visible=(true);
-                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible=(true);
-                    this.adxRibbonMenuDynamicJemh.Visible=(true);
+                    this.adxRibbonButtonContextForwardToJEMH.Visible = false;
+                    this.adxRibbonButtonExplorerForwardJEMH.Visible = true;
+                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible = true;
+                    this.adxRibbonMenuDynamicJemh.Visible = true;
                 }
                 else
                 {
-                    this.adxRibbonButtonContextForwardToJEMH.Visible=(true);
-                    this.adxRibbonButtonExplorerForwardJEMH.Visible=(true);
-                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible=(true);
-                    this.adxRibbonMenuDynamicJemh.Visible=(false);
+                    this.adxRibbonButtonContextForwardToJEMH.Visible = true;
+                    this.adxRibbonButtonExplorerForwardJEMH.Visible = true;
+                    this.adxRibbonButtonExplorerForwardJEMHRead.Visible = true;
+                    this.adxRibbonMenuDynamicJemh.Visible = false;
                 }
             }
             catch (System.Exception)
@@ -294,69 +293,69 @@ namespace outlook2jira
         private void adxRibbonMenuDynamicCreateIssue_OnCreate(object sender, ADXRibbonCreateMenuEventArgs e)
         {
             e.Clear();
-            int num = 0;
+            int index = 0;
             foreach (Server server in this._userProperties.Servers)
             {
-                ADXRibbonButton aDXRibbonButton = new ADXRibbonButton()
+                ADXRibbonButton ribbonButton = new ADXRibbonButton()
                 {
-                    Id = string.Concat("adxContextMenuDynCreate_", num)
+                    Id = "adxContextMenuDynCreate_" + index
                 };
-                aDXRibbonButton.Tag=(num);
-                aDXRibbonButton.Caption=(server.Name);
-                aDXRibbonButton.Image=(7);
-                aDXRibbonButton.ImageList=(this.o2jImages_2020_16);
-                aDXRibbonButton.ImageTransparentColor=(System.Drawing.Color.Transparent);
-                aDXRibbonButton.Ribbons=((AddinExpress.MSO.ADXRibbons)16777217u);
-                aDXRibbonButton.OnClick+=(new ADXRibbonOnAction_EventHandler(this.CreateJiraIssue_OnClick));
-                e.AddControl(aDXRibbonButton);
-                num++;
+                ribbonButton.Tag = index;
+                ribbonButton.Caption = server.Name;
+                ribbonButton.Image = 7;
+                ribbonButton.ImageList = this.o2jImages_2020_16;
+                ribbonButton.ImageTransparentColor = System.Drawing.Color.Transparent;
+                ribbonButton.Ribbons = (AddinExpress.MSO.ADXRibbons)16777217u;
+                ribbonButton.OnClick += new ADXRibbonOnAction_EventHandler(this.CreateJiraIssue_OnClick);
+                e.AddControl(ribbonButton);
+                index++;
             }
         }
 
         private void adxRibbonMenuDynamicAddComment_OnCreate(object sender, ADXRibbonCreateMenuEventArgs e)
         {
             e.Clear();
-            int num = 0;
+            int index = 0;
             foreach (Server server in this._userProperties.Servers)
             {
-                ADXRibbonButton aDXRibbonButton = new ADXRibbonButton()
+                ADXRibbonButton ribbonButton = new ADXRibbonButton()
                 {
-                    Id = string.Concat("adxContextMenuDynComment_", num)
+                    Id = "adxContextMenuDynComment_" + index
                 };
-                aDXRibbonButton.Tag=(num);
-                aDXRibbonButton.Caption=(server.Name);
-                aDXRibbonButton.Image=(7);
-                aDXRibbonButton.ImageList=(this.o2jImages_2020_16);
-                aDXRibbonButton.ImageTransparentColor=(System.Drawing.Color.Transparent);
-                aDXRibbonButton.Ribbons=((AddinExpress.MSO.ADXRibbons)16777217u);
-                aDXRibbonButton.OnClick+=(new ADXRibbonOnAction_EventHandler(this.AddJiraComment_OnClick));
-                e.AddControl(aDXRibbonButton);
-                num++;
+                ribbonButton.Tag = index;
+                ribbonButton.Caption = server.Name;
+                ribbonButton.Image = 7;
+                ribbonButton.ImageList = this.o2jImages_2020_16;
+                ribbonButton.ImageTransparentColor = System.Drawing.Color.Transparent;
+                ribbonButton.Ribbons = (AddinExpress.MSO.ADXRibbons)16777217u;
+                ribbonButton.OnClick += new ADXRibbonOnAction_EventHandler(this.AddJiraComment_OnClick);
+                e.AddControl(ribbonButton);
+                index++;
             }
         }
 
         private void adxRibbonMenuDynamicJemh_OnCreate(object sender, ADXRibbonCreateMenuEventArgs e)
         {
             e.Clear();
-            int num = 0;
+            int index = 0;
             foreach (Server server in this._userProperties.Servers)
             {
                 if (server.IsJemhActivated)
                 {
-                    ADXRibbonButton aDXRibbonButton = new ADXRibbonButton()
+                    ADXRibbonButton ribbonButton = new ADXRibbonButton()
                     {
-                        Id = string.Concat("adxContextMenuDynJemh_", num) 
+                        Id = "adxContextMenuDynJemh_" + index
                     };
-                    aDXRibbonButton.Tag=(num);
-                    aDXRibbonButton.Caption=(server.Name);
-                    aDXRibbonButton.Image=(7);
-                    aDXRibbonButton.ImageList=(this.o2jImages_2020_16);
-                    aDXRibbonButton.ImageTransparentColor=(System.Drawing.Color.Transparent);
-                    aDXRibbonButton.Ribbons=((AddinExpress.MSO.ADXRibbons)16777217u);
-                    aDXRibbonButton.OnClick+=(new ADXRibbonOnAction_EventHandler(this.ForwardMailToJEMH_OnClick));
-                    e.AddControl(aDXRibbonButton);
+                    ribbonButton.Tag = index;
+                    ribbonButton.Caption = server.Name;
+                    ribbonButton.Image = 7;
+                    ribbonButton.ImageList = this.o2jImages_2020_16;
+                    ribbonButton.ImageTransparentColor = System.Drawing.Color.Transparent;
+                    ribbonButton.Ribbons = (AddinExpress.MSO.ADXRibbons)16777217u;
+                    ribbonButton.OnClick += new ADXRibbonOnAction_EventHandler(this.ForwardMailToJEMH_OnClick);
+                    e.AddControl(ribbonButton);
                 }
-                num++;
+                index++;
             }
         }
 
@@ -420,8 +419,8 @@ namespace outlook2jira
             Microsoft.Office.Interop.Outlook.MailItem mailItemFromContext = O2JUtils.GetMailItemFromContext(context);
             if (mailItemFromContext != null && this.isConnectionSettingComplete(index))
             {
-                string jEMHDefaultProfileId = this._userProperties.getJEMHDefaultProfileId(index);
-                if (string.IsNullOrEmpty(jEMHDefaultProfileId))
+                string jemhDefaultProfileId = this._userProperties.getJEMHDefaultProfileId(index);
+                if (string.IsNullOrEmpty(jemhDefaultProfileId))
                 {
                     SelectJEMHProfile selectJEMHProfile = new SelectJEMHProfile(mailItemFromContext, index);
                     if (!selectJEMHProfile.IsDisposed && selectJEMHProfile._jemhProfiles != null && selectJEMHProfile._jemhProfiles.Count > 0)
@@ -432,7 +431,7 @@ namespace outlook2jira
                 }
                 else
                 {
-                    O2JUtils.forwardMailToJEMH(mailItemFromContext, jEMHDefaultProfileId, index);
+                    O2JUtils.forwardMailToJEMH(mailItemFromContext, jemhDefaultProfileId, index);
                 }
                 Marshal.ReleaseComObject(mailItemFromContext);
             }
@@ -529,7 +528,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerCreateIssue.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerCreateIssue.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerCreateIssue.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerCreateIssue.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerCreateIssue.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerCreateIssue.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.CreateJiraIssue_OnClick);
 
 
@@ -545,7 +544,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerAddComment.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerAddComment.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerAddComment.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerAddComment.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerAddComment.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerAddComment.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.AddJiraComment_OnClick);
 
             componentResourceManager.ApplyResources(this.adxRibbonButtonExplorerForwardJEMH, "adxRibbonButtonExplorerForwardJEMH");
@@ -554,7 +553,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerForwardJEMH.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerForwardJEMH.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerForwardJEMH.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerForwardJEMH.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerForwardJEMH.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerForwardJEMH.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.ForwardMailToJEMH_OnClick);
             this.adxRibbonButtonExplorerForwardJEMH.PropertyChanging += new AddinExpress.MSO.ADXRibbonPropertyChanging_EventHandler(this.adxRibbonButtonForwardToJEMH_PropertyChanging);
 
@@ -807,7 +806,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerCreateIssueRead.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerCreateIssueRead.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerCreateIssueRead.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerCreateIssueRead.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerCreateIssueRead.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerCreateIssueRead.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.CreateJiraIssue_OnClick);
             componentResourceManager.ApplyResources(this.adxRibbonButtonExplorerAddCommentRead, "adxRibbonButtonExplorerAddCommentRead");
             this.adxRibbonButtonExplorerAddCommentRead.Id = "adxRibbonButton_0406d12126eec7824a2d87a91bdd8b7e0d48";
@@ -815,7 +814,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerAddCommentRead.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerAddCommentRead.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerAddCommentRead.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerAddCommentRead.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerAddCommentRead.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerAddCommentRead.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.AddJiraComment_OnClick);
             componentResourceManager.ApplyResources(this.adxRibbonButtonExplorerForwardJEMHRead, "adxRibbonButtonExplorerForwardJEMHRead");
             this.adxRibbonButtonExplorerForwardJEMHRead.Id = "adxRibbonButton_872f7671212def354096b148adb40ef84b34";
@@ -823,7 +822,7 @@ namespace outlook2jira
             this.adxRibbonButtonExplorerForwardJEMHRead.ImageList = this.o2jImages_2020_32;
             this.adxRibbonButtonExplorerForwardJEMHRead.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonExplorerForwardJEMHRead.Ribbons = (AddinExpress.MSO.ADXRibbons)16777219u;
-            this.adxRibbonButtonExplorerForwardJEMHRead.Size = (AddinExpress.MSO.ADXRibbonXControlSize)1;
+            this.adxRibbonButtonExplorerForwardJEMHRead.Size = AddinExpress.MSO.ADXRibbonXControlSize.Large;
             this.adxRibbonButtonExplorerForwardJEMHRead.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.ForwardMailToJEMH_OnClick);
             componentResourceManager.ApplyResources(this, "$this");
             base.SupportedApps = (AddinExpress.MSO.ADXOfficeHostApp)4;
