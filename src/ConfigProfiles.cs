@@ -304,7 +304,7 @@ namespace outlook2jira {
             _userProperties.Save();
         }
 
-        private void dataGridView1_SelectionChanged(object sender, EventArgs e) {
+        private void dataGridViewProfiles_SelectionChanged(object sender, EventArgs e) {
             // show server details on selecting a new server profile
             PopulateServerInfo();
         }
@@ -577,7 +577,7 @@ namespace outlook2jira {
             dataGridViewProfiles.RowTemplate.Height = 39;
             dataGridViewProfiles.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dataGridViewProfiles.CellDoubleClick += new DataGridViewCellEventHandler(dataGridViewProfiles_CellDoubleClick);
-            dataGridViewProfiles.SelectionChanged += new EventHandler(dataGridView1_SelectionChanged);
+            dataGridViewProfiles.SelectionChanged += new EventHandler(dataGridViewProfiles_SelectionChanged);
             // 
             // tabControlProfiles
             // 
