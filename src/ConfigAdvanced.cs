@@ -468,10 +468,10 @@ namespace outlook2jira
                     }
 
                     string jemhDefaultProfileId = _userProperties.getJEMHDefaultProfileId(_index);
-                    foreach (JEMHProfile jempProfile in profileListClone)
+                    foreach (JEMHProfile jemhProfile in profileListClone)
                     {
-                        int index = listBoxJEMHProfiles.Items.Add(jempProfile);
-                        if (jemhDefaultProfileId.Equals(jempProfile.Id))
+                        int index = listBoxJEMHProfiles.Items.Add(jemhProfile);
+                        if (jemhDefaultProfileId.Equals(jemhProfile.Id))
                         {
                             listBoxJEMHProfiles.SelectedIndex = index;
                         }
@@ -551,10 +551,9 @@ namespace outlook2jira
         private void dgvProjectMapping_DragOver(object sender, DragEventArgs e)
         {
             e.Effect = DragDropEffects.Move;
-            e.Effect = DragDropEffects.Move;
 
-            int xMouse = PointToClient(Cursor.Position).Y;
-            if (xMouse > (this.dgvProjectMapping.Location.Y + dgvProjectMapping.Height * 0.95))
+            int yMouse = PointToClient(Cursor.Position).Y;
+            if (yMouse > (this.dgvProjectMapping.Location.Y + dgvProjectMapping.Height * 0.95))
             {
                 if (dgvProjectMapping.FirstDisplayedScrollingRowIndex < dgvProjectMapping.RowCount - 1)
                 {
@@ -562,7 +561,7 @@ namespace outlook2jira
                 }
             }
 
-            if (xMouse < (this.dgvProjectMapping.Location.Y + dgvProjectMapping.Height * 0.05))
+            if (yMouse < (this.dgvProjectMapping.Location.Y + dgvProjectMapping.Height * 0.05))
             {
                 if (dgvProjectMapping.FirstDisplayedScrollingRowIndex > 0)
                 {
