@@ -111,7 +111,7 @@ namespace outlook2jira
 
         private void LoadAndPreselectProjects()
         {
-            List<Project> _projects = new List<Project>();
+            List<Project> projects = new List<Project>();
 
             try
             {
@@ -130,11 +130,11 @@ namespace outlook2jira
                 if ((_userProperties.getJiraDeploymentType(_index).Equals(Constants.DEPLOYMENT_TYPE_CLOUD)) || (O2JUtils.IsVersion1SmallerThanVersion2(_userProperties.getJiraVersion(_index), "8.4.0")))
                 {
                     _metaDataCloudAndServer7 = _remoteJiraClient.GetProjectsAndIssueTypesByCreateMeta();
-                    _projects = _metaDataCloudAndServer7.Projects;
+                    projects = _metaDataCloudAndServer7.Projects;
                 }
                 else
                 {
-                    _projects = _remoteJiraClient.GetAllVisibleProjects().ToList();
+                    projects = _remoteJiraClient.GetAllVisibleProjects().ToList();
                 }
             }
             catch (Exception ex)
@@ -142,14 +142,14 @@ namespace outlook2jira
                 MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if (_projects.Count > 0)
+            if (projects.Count > 0)
             {
                 comboBoxSelectProject.DisplayMember = "Display";
                 comboBoxSelectProject.ValueMember = "Id";
-                comboBoxSelectProject.DataSource = _projects;
+                comboBoxSelectProject.DataSource = projects;
 
                 //preselect project by email mapping
-                string mappedProject = O2JUtils.preselectProject(_projects, O2JUtils.GetSendersMailAddressFromMailitem(_mailItem), _index);
+                string mappedProject = O2JUtils.preselectProject(projects, O2JUtils.GetSendersMailAddressFromMailitem(_mailItem), _index);
                 if (mappedProject != null)
                 {
                     comboBoxSelectProject.SelectedValue = mappedProject;
@@ -158,7 +158,7 @@ namespace outlook2jira
 
                 //preselect last project
                 string lastProject = _userProperties.getLastProjectId(_index);
-                if (!_mappingFound && !string.IsNullOrEmpty(lastProject) && _projects.Any(obj => obj.Id.Equals(lastProject)))
+                if (!_mappingFound && !string.IsNullOrEmpty(lastProject) && projects.Any(obj => obj.Id.Equals(lastProject)))
                 {
                     comboBoxSelectProject.SelectedValue = lastProject;
                 }
@@ -192,30 +192,30 @@ namespace outlook2jira
 
             if (!String.IsNullOrEmpty(projectId))
             {
-                List<IssueType> _issueTyes;
+                List<IssueType> issueTypes;
 
                 if ((_userProperties.getJiraDeploymentType(_index).Equals(Constants.DEPLOYMENT_TYPE_CLOUD)) || (O2JUtils.IsVersion1SmallerThanVersion2(_userProperties.getJiraVersion(_index), "8.4.0")))
                 {
-                    _issueTyes = _metaDataCloudAndServer7.Projects.First(obj => obj.Id.Equals(projectId)).IssueTypes;
+                    issueTypes = _metaDataCloudAndServer7.Projects.First(obj => obj.Id.Equals(projectId)).IssueTypes;
                 }
                 else
                 {
-                    _issueTyes = _remoteJiraClient.GetCreateMetaIssuetypes(projectId).Values;
+                    issueTypes = _remoteJiraClient.GetCreateMetaIssuetypes(projectId).Values;
                 }
 
-                if (_issueTyes.Count > 0)
+                if (issueTypes.Count > 0)
                 {
                     comboBoxSelectIssueType.DisplayMember = "Name";
                     comboBoxSelectIssueType.ValueMember = "Id";
 
                     //don't display subtask issue types
-                    comboBoxSelectIssueType.DataSource = _issueTyes.Where(x => x.Subtask == false).ToList();
+                    comboBoxSelectIssueType.DataSource = issueTypes.Where(x => x.Subtask == false).ToList();
 
                     //preselect default issuetype
                     if (_userProperties.isUseDefaultIssueType(_index))
                     {
                         string defaultIssueType = _userProperties.getDefaultIssueType(_index);
-                        if (!string.IsNullOrEmpty(defaultIssueType) && _issueTyes.Exists(obj => obj.Id.Equals(defaultIssueType)))
+                        if (!string.IsNullOrEmpty(defaultIssueType) && issueTypes.Exists(obj => obj.Id.Equals(defaultIssueType)))
                         {
                             comboBoxSelectIssueType.SelectedValue = defaultIssueType;
                             return;
@@ -225,7 +225,7 @@ namespace outlook2jira
                     else
                     {
                         string lastIssuetype = _userProperties.getLastIssuetypeId(_index);
-                        if (!_mappingFound && !string.IsNullOrEmpty(lastIssuetype) && _issueTyes.Any(obj => obj.Id.Equals(lastIssuetype)))
+                        if (!_mappingFound && !string.IsNullOrEmpty(lastIssuetype) && issueTypes.Any(obj => obj.Id.Equals(lastIssuetype)))
                         {
                             comboBoxSelectIssueType.SelectedValue = _userProperties.getLastIssuetypeId(_index);
                             return;
