@@ -507,7 +507,7 @@ namespace outlook2jira
 
         private void issueKeyCheckKeys(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)13)
+            if (e.KeyChar == (char)Keys.Return)
             {
                 this.buttonIssueKey.PerformClick();
             }
