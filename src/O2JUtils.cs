@@ -162,8 +162,6 @@ namespace outlook2jira
         {
             string mailHeader = "";
 
-            var receiveDate = mailItem.ReceivedTime;
-
             mailHeader = "*Date:*     "
                 + mailItem.ReceivedTime.ToLongDateString() + " "
                 + mailItem.ReceivedTime.ToShortTimeString() + "\r\n";
@@ -214,8 +212,7 @@ namespace outlook2jira
             var htmlBody = mailItem.HTMLBody;
             string pattern = "<img[^>]*?src\\s*=\\s*[\"']?([^'\" >]+?)[ '\"][^>]*?>";
             Regex r = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            MatchCollection matches;
-            matches = Regex.Matches(htmlBody, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            MatchCollection matches = Regex.Matches(htmlBody, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
             var imgMarkups = new LinkedList<string>();
 
@@ -301,7 +298,6 @@ namespace outlook2jira
 					var regexPattern = "^" + Regex.Escape(mapping.RegexPattern) ;
 					regexPattern = regexPattern.Replace("\\*", ".*");
 					regexPattern = regexPattern.Replace("\\?", ".") + "$";
-					Regex regEx = new Regex(regexPattern);
 					if (Regex.Match(senderMailAddress, regexPattern, RegexOptions.Singleline).Success)
                     {
                         if (_logging)
@@ -366,7 +362,6 @@ namespace outlook2jira
                 issueKeyRegex = String.Format(@"(?<IssueKey>{0}-\d+)", Constants.JIRA_ISSUE_KEY_PATTERN);
             }
 
-            Regex regEx = new Regex(issueKeyRegex);
             MatchCollection matches = Regex.Matches(subject, issueKeyRegex, RegexOptions.Singleline);
 
             foreach (Match match in matches)
@@ -520,8 +515,7 @@ namespace outlook2jira
                     foreach (int i in checkedListBoxAttachments.CheckedIndices)
                     {
                         var mapiAttachment = attachmentDictionary[i];
-                        string tempFile = string.Empty;
-                        tempFile = Path.Combine(GetTempFolder(), mapiAttachment.FileName);
+                        string tempFile = Path.Combine(GetTempFolder(), mapiAttachment.FileName);
                         
                         mapiAttachment.SaveAsFile(tempFile);
                         mapiAttachments.Add(new KeyValuePair<string, Outlook.Attachment>(tempFile, mapiAttachment));
@@ -914,7 +908,7 @@ namespace outlook2jira
             }
 
             // recipients
-            Outlook.Recipients oRecips = (Outlook.Recipients)mailItem.Recipients;
+            Outlook.Recipients oRecips = mailItem.Recipients;
             foreach (Outlook.Recipient oRecip in oRecips)
             {
                 if (oRecip.Type == (int)Outlook.OlMailRecipientType.olTo || oRecip.Type == (int)Outlook.OlMailRecipientType.olCC)
