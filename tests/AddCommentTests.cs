@@ -13,7 +13,7 @@ using Xunit;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Job 4: a mail added as comment to Jira issues through AddCommentDialog, on the Jira stand-in.</summary>
+    /// <summary>A mail added as comment to Jira issues through AddCommentDialog, on the Jira stand-in.</summary>
     public class AddCommentTests : IClassFixture<Jira94>
     {
 
@@ -52,7 +52,7 @@ namespace outlook2jira.Tests
 
         /// <summary>What buttonAddComment_Click does after the licence check: the comment with markup and mail reference,
         /// the checked attachments and the mail uploaded; only the last issue releases the attachment objects, which
-        /// Mono's Marshal.ReleaseComObject refuses (GAPS.md), so there the mail is not uploaded and the error is set.</summary>
+        /// Mono's Marshal.ReleaseComObject refuses, so there the mail is not uploaded and the error is set.</summary>
         [Theory]
         [InlineData(2, false)]
         [InlineData(1, true)]

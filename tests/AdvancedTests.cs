@@ -12,7 +12,7 @@ using Xunit;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Job 7: the advanced settings of a profile in ConfigAdvanced, against the Jira stand-in.</summary>
+    /// <summary>The advanced settings of a profile in ConfigAdvanced, against the Jira stand-in.</summary>
     public class AdvancedTests : IClassFixture<Jira94>
     {
         private readonly JiraStandIn _jira;

@@ -13,7 +13,7 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Job 3: a Jira issue created from a mail through CreateIssueDialog, on the Jira stand-in.</summary>
+    /// <summary>A Jira issue created from a mail through CreateIssueDialog, on the Jira stand-in.</summary>
     public class CreateIssueTests : IClassFixture<Jira94>
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;

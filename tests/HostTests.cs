@@ -8,7 +8,7 @@ using Program = OutlookHost.Program;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>The start (issue 5): the Outlook stand-in registers the add-in, loads it and drives it.</summary>
+    /// <summary>The start: the Outlook stand-in registers the add-in, loads it and drives it.</summary>
     public class HostTests
     {
         internal static object Field(object o, string name) =>

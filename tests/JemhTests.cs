@@ -10,7 +10,7 @@ using Xunit;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Job 5: forward a mail to JEMH, from the add-in's button to the licence refusal, and JEMH's answers behind it.</summary>
+    /// <summary>Forward a mail to JEMH, from the add-in's button to the licence refusal, and JEMH's answers behind it.</summary>
     public class JemhTests : IClassFixture<Jira94>
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;

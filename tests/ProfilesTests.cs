@@ -13,7 +13,7 @@ using Xunit;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Job 6: server profiles in ConfigProfiles and ConfigLogin, on the Jira stand-in.</summary>
+    /// <summary>Server profiles in ConfigProfiles and ConfigLogin, on the Jira stand-in.</summary>
     public class ProfilesTests : IClassFixture<Jira94>, IDisposable
     {
         private readonly JiraStandIn _jira;

@@ -15,7 +15,7 @@ using Application = System.Windows.Forms.Application;
 
 namespace outlook2jira.Tests
 {
-    /// <summary>Jobs 1, 2 and 8: register, start (legacy migration, ribbons per profile), About.</summary>
+    /// <summary>Register, start (legacy migration, ribbons per profile), About.</summary>
     public class StartTests : IClassFixture<Jira94>
     {
         private readonly JiraStandIn _jira;
