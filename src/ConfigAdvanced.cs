@@ -121,7 +121,7 @@ namespace outlook2jira
             }
             catch (Exception)
             {
-                MessageBox.Show(_resMan.GetString("connectionSettingsIncomplete"), _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(_resMan.GetString("connectionSettingsIncomplete"), _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Close();
                 ConfigLogin configLogin = new ConfigLogin(_index, _updateDatagridView);
                 configLogin.ShowDialog();
@@ -292,7 +292,7 @@ namespace outlook2jira
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             //add an empty element ("select default issue type") into the combobox
@@ -331,7 +331,7 @@ namespace outlook2jira
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             //add an empty element ("deactivated") into the combobox
@@ -479,7 +479,7 @@ namespace outlook2jira
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(ex.Message, _resMan.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             else
