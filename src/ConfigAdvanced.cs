@@ -284,11 +284,11 @@ namespace outlook2jira
 
         private void loadIssueTypes()
         {
-            List<IssueType> issueListClone = new List<IssueType>();
+            List<IssueType> issueTypes = new List<IssueType>();
             
             try
             {
-                issueListClone = (List<IssueType>)_remoteJiraClient.GetIssueTypes();
+                issueTypes = (List<IssueType>)_remoteJiraClient.GetIssueTypes();
             }
             catch (Exception ex)
             {
@@ -301,7 +301,7 @@ namespace outlook2jira
             emptyIssue.Id = "0";
 
             var comboboxItems = new List<IssueType>();
-            comboboxItems.AddRange(issueListClone);
+            comboboxItems.AddRange(issueTypes);
             comboboxItems.Insert(0, emptyIssue);
 
             comboBoxAllIssueTypes.DisplayMember = "Name";
@@ -459,8 +459,8 @@ namespace outlook2jira
 
                 try
                 {
-                    var profileListClone = (List<JEMHProfile>)restClient.GetJEMHProfiles();
-                    if (profileListClone.Count == 0)
+                    var jemhProfiles = (List<JEMHProfile>)restClient.GetJEMHProfiles();
+                    if (jemhProfiles.Count == 0)
                     {
                         MessageBox.Show(_resMan.GetString("jemhNoProfilesFound"), "JEMH", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         checkBoxAcivateJEMH.Checked = false;
@@ -468,7 +468,7 @@ namespace outlook2jira
                     }
 
                     string jemhDefaultProfileId = _userProperties.getJEMHDefaultProfileId(_index);
-                    foreach (JEMHProfile jemhProfile in profileListClone)
+                    foreach (JEMHProfile jemhProfile in jemhProfiles)
                     {
                         int index = listBoxJEMHProfiles.Items.Add(jemhProfile);
                         if (jemhDefaultProfileId.Equals(jemhProfile.Id))
