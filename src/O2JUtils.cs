@@ -212,7 +212,7 @@ namespace outlook2jira
             var htmlBody = mailItem.HTMLBody;
             string pattern = "<img[^>]*?src\\s*=\\s*[\"']?([^'\" >]+?)[ '\"][^>]*?>";
             Regex r = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            MatchCollection matches = Regex.Matches(htmlBody, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            MatchCollection matches = r.Matches(htmlBody);
 
             var imgMarkups = new LinkedList<string>();
 
